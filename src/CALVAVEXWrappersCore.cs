@@ -30,5 +30,5 @@ public class CALVAVEXWrappersCore : MonoBehaviour
         return instance;
     }
 
-    public static LogLevel LogLevel = LogLevel.ErrorsAndInitialisation;
+    public static TSMGLogLevel LogLevel = TSMGLogLevel.ErrorsAndInitialisation;
 }

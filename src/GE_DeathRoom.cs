@@ -741,7 +741,7 @@ public class GE_DeathRoom : MGObjectContainer
                 // UIO_NotificationBanner.Instance for the next line.
                 if (UIO_NotificationBanner.Instance == null)
                 {
-                    var newMsgBanner = UI_MenuSystem.instance.getCurrentScreen().createObj<UIO_NotificationBanner>("Banner");
+                    var newMsgBanner = UI_MenuSystem.instance.currentScreen.createObj<UIO_NotificationBanner>("Banner");
                 }
 
                 UIO_NotificationBanner.Instance.SetUp(UIO_NotificationBanner.NotificationBannerType.STORYEVENT, UnitySheetsData.Copy.txt_ui_navigationalAdversityTest.GetCopy());

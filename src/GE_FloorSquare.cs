@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Rewired;
-using UnitySheetsData;
+using static UnitySheetsData;
 
 /// <summary>
 /// Floor tile that, on room link, swaps its placeholder mesh for a randomly chosen block, draws the

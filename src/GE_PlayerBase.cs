@@ -405,7 +405,7 @@ public class GE_PlayerBase : GE_BaseLevelObject
             float _d = (new Vector3(otherObj.x, 0f, otherObj.z) - new Vector3(x, 0f, z)).magnitude;
             if (_d < otherObj.distanceCheck)
             {
-                if (interactionColor != DBaseColor.BLANK)
+                if (interactionColor != INTERACTION_COLOR.none)
                 {
                     // The plate is pressed only the first time its colour triggers, but the colour
                     // trigger is repeated on every contact.
@@ -426,7 +426,7 @@ public class GE_PlayerBase : GE_BaseLevelObject
 
     private void telepadCollision(GE_BaseLevelObject thisObj, GE_BaseLevelObject otherObj)
     {
-        if (interactionColor == otherObj.interactionColor || otherObj.interactionColor == DBaseColor.BLANK)
+        if (interactionColor == otherObj.interactionColor || otherObj.interactionColor == INTERACTION_COLOR.none)
         {
             float _d = (new Vector3(otherObj.x, 0f, otherObj.z) - new Vector3(x, 0f, z)).magnitude;
             if (_d < otherObj.distanceCheck)
@@ -1026,7 +1026,7 @@ public class GE_PlayerBase : GE_BaseLevelObject
             }
 
             // Outside play state the bot cannot move, unless it is in decal mode.
-            if (!_uiDecalMode && GE_Engine.instance != null && GE_Engine.instance.CurrentState != ENGINESTATE.playState)
+            if (!_uiDecalMode && GE_Engine.instance != null && GE_Engine.instance.CurrentState != ENGINESTATE.gameplay)
             {
                 _allowMove = false;
             }

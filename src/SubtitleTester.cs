@@ -62,7 +62,7 @@ public class SubtitleTester : MonoBehaviour
 
         if (selected != -1)
         {
-            MGSoundManager.instance.PlayVoiceSound(voNames[selected]);
+            MGSoundManager.instance.PlayVoice(voNames[selected]);
         }
 
 

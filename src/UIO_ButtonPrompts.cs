@@ -87,7 +87,7 @@ public class UIO_ButtonPrompts: MGObjectContainer
             buttonControllers.Add(buttonController);
             // The loop index travels with the interaction and comes back as intVal in
             // OnButtonClicked.
-            UI_MenuSystem.instance.getCurrentScreen().setObjectInteraction(buttonController, OnButtonClicked, MGUIInteraction.interactionPhase.up, 1.0f, "", i);
+            UI_MenuSystem.instance.currentScreen.setObjectInteraction(buttonController, OnButtonClicked, MGUIInteraction.interactionPhase.up, 1.0f, "", i);
 
             // Parenting everything under container lets HideButtonPrompts remove a whole set with
             // one destruct.

@@ -124,7 +124,7 @@ public class UIO_LevelSelectButton : MGUIObject
             #region Longest Time Field
             // Quad-player levels show just red and blue counts; yellow and green stay empty but
             // exist so the blanking code below can always call them.
-            if (levelPlayerType == GAMETYPE.QuadPlayer)
+            if (levelPlayerType == GAMETYPE.twoP)
             {
                 _timeField = stripeObj.createText(MGTools.buildFullTimeCodeFromSeconds(levelTime), DSAssets.FS_H4, MGTextField.hAlign.left, MGTextField.vAlign.center, DSColors.UIDarkerGrey, DSAssets.instance.fontLink.BlenderMedium);
                 _timeField.lx = MGUIScreenBase.GetScaled(875);
@@ -213,7 +213,7 @@ public class UIO_LevelSelectButton : MGUIObject
             // layout.
             float deathXPos = 0;
 
-            if (levelPlayerType == GAMETYPE.QuadPlayer)
+            if (levelPlayerType == GAMETYPE.twoP)
             {
                 _timeField = stripeObj.createText(MGTools.buildFullTimeCodeFromSeconds(levelTime), DSAssets.FS_H4, MGTextField.hAlign.left, MGTextField.vAlign.center, DSColors.UIDarkerGrey, DSAssets.instance.fontLink.BlenderMedium);
                 _timeField.lx = MGUIScreenBase.GetScaled(700);

@@ -123,7 +123,7 @@ public class UIO_SelectorStack : MGUIObject
 		}
 	}
 
-	public UIO_SelectorStackItem addToSelectionList(string itemID, string dataID, string[] inLabelArray, UIO_SelectorStackItem.StackItemType itemType = UIO_SelectorStackItem.StackItemType.Slider, System.Action<MGUIInteraction> inCallback = null, float inLabelSize = 0, float lineHeight = -1, float gap = -1, int defaultIndex = 0, bool isSettingsOption = false)
+	public UIO_SelectorStackItem addToSelectionList(string itemID, string dataID, string[] inLabelArray, UIO_SelectorStackItem.StackItemType itemType = UIO_SelectorStackItem.StackItemType.Slider, System.Action<MGUIInteraction> inCallback = null, float inLabelSize = 0, float lineHeight = -1, float gap = -1, int cycleIndex = 0, bool isSettingsOption = false)
 	{
 		// Fix UIScreen parenting for some reason
 		transform.localScale = Vector3.one;
@@ -144,7 +144,7 @@ public class UIO_SelectorStack : MGUIObject
 		newStackItem.dataID = dataID;
 		newStackItem.lineHeight = lineHeight >= 0 ? lineHeight : this.lineHeight;
 		newStackItem.gap = gap >= 0 ? gap : this.gap;
-		newStackItem.defaultSetting = defaultIndex;
+		newStackItem.defaultSetting = cycleIndex;
 		newStackItem.isSettingsOption = isSettingsOption;
 		newStackItem.parentStack = this;
 		if (inLabelSize > 0)

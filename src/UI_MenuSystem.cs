@@ -93,6 +93,16 @@ public class UI_MenuSystem : MGCoreSystem
 
     public void InitialiseRoster()
     {
+        // The roster is made once and kept for the whole run; UIO_PlayerRoster builds its rows in
+        // Awake. Later calls show it again with fresh rows.
+        if (UIO_PlayerRoster.Instance == null)
+        {
+            createObj<UIO_PlayerRoster>("Player Roster");
+        }
+        else
+        {
+            UIO_PlayerRoster.Instance.ToggleRosterVisible(true);
+        }
     }
 
     /// <summary>

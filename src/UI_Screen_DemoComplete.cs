@@ -39,7 +39,7 @@ public class UI_Screen_DemoComplete : UI_Screen_DeathSquared_Base
 		UI_MenuSystem.instance.ToggleUIPlayersVisible(visible: false);
 		UI_MenuSystem.instance.showVignette();
 		UI_MenuSystem.ButtonPrompts.HideButtonPrompts();
-		createTitle(DSColors.UIDarkGrey, DSColors.UIMediumGrey, showDate: false);
+		createTitle(DSColors.UIDarkGrey, DSColors.UIMediumGrey, blinkAnimation: false);
 		// Shared right margin for the heading bar, the privileges column and, through the bar, the
 		// logo.
 		float rightEdge = MGUIScreenBase.rightBorder - MGUIScreenBase.leftPadding;

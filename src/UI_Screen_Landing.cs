@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using DSColors = UIColors;
-using DSAssets = UIAssets;
 
 /// <summary>
 /// Title screen. Any button from any player, Return, Space, a left click or a logo click opens mode

@@ -6,8 +6,6 @@ using System.Security;
 using System.Text;
 using UnityEngine;
 
-using DSColors = UIColors;
-using DSAssets = UIAssets;
 
 /// <summary>
 /// Level list for one playlist. Levels unlock in order as earlier ones get a saved time. Buttons

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using DSColors = UIColors;
-using DSAssets = UIAssets;
 
 /// <summary>
 /// Plain white screen that opens the main menu once, two seconds after it appears.

@@ -133,7 +133,7 @@ public class UI_Screen_MainMenu : UI_Screen_DeathSquared_Base
         Debug.Log("handle credits");
         if (!_alphaValid)
             return;
-        UI_MenuSystem.instance.openUIScreen<UI_Screen_Credits>();
+        UI_MenuSystem.instance.openUIScreen<UI_Screen_EndCredits>("settings");
     }
     void handleQuit(MGUIInteraction uii)
     {

@@ -187,7 +187,7 @@ public class UI_Screen_Settings : UI_Screen_DeathSquared_Base
         UserDataManager.PrimaryUser.SetInt("sfxVol", _options.getItemByName(sfxVolLabel).currentCycleIndex);
         UserDataManager.PrimaryUser.SetInt("narrationVol", _options.getItemByName(diaVolLabel).currentCycleIndex);
 
-        if (_screenState == MGUIScreenState.live)
+        if (_screenState == SCREEN_STATE.open)
         {
             if (Input.GetKeyDown(KeyCode.LeftControl))
             {

@@ -1,0 +1,10 @@
+/// <summary>
+/// States of GE_Engine.
+/// </summary>
+public enum ENGINESTATE
+{
+    wait,
+    gameplay,
+    failState,
+    winState
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Which entries a leaderboard shows.
+/// </summary>
+public enum LeaderboardScope
+{
+    Global,
+    FriendsOnly
+}

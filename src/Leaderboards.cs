@@ -1,0 +1,6 @@
+/// <summary>
+/// Leaderboard names; the game defines none.
+/// </summary>
+public enum Leaderboards
+{
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Width of the shield prefab, in tiles.
+/// </summary>
+public enum SHIELD_ASSET_WIDTH
+{
+    one,
+    two,
+    four
+}

@@ -1,0 +1,16 @@
+namespace UnitySheetsDataTypes
+{
+    /// <summary>
+    /// Row of the achievement sheet; all columns live on DAchievement.
+    /// </summary>
+    public class Achievement : DAchievement
+    {
+        public Achievement()
+        {
+        }
+
+        public Achievement(string id, int PSTrophyPackIndex, bool isHidden) : base(id, PSTrophyPackIndex, isHidden)
+        {
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using System;
+using System.Collections;
+
+namespace UnitySheetsDataTypes
+{
+    /// <summary>
+    /// Levels in playlist order; the string indexer looks a level up by prefabName.
+    /// </summary>
+    public class SheetLevel : IEnumerable
+    {
+        public string[] labels = new string[] { "displayName","prefabName","playlist","consoleFlag","string[] showFlags","parTotalDeaths","int[] deathRatingTiers","difficulty","voiceoverSoundId","voType","skipOnMobile","cutsceneId","demoStartVO","demoEndVO","demoCutsceneId" };
+        private Level[] _rows = new Level[12] {
+            new Level("Calibration", "twoP_01", "twoP", "", new string[0], 4, new Int32[] { 0, 2, 5, 8 }, 1, "vo_twoP_01", DLevel.eVoType.START, false, "email_welcome", "", "", ""),
+            new Level("Sharp Edges", "twoP_02", "twoP", "", new string[0], 5, new Int32[] { 0, 2, 5, 8 }, 1, "vo_twoP_02", DLevel.eVoType.TRIGGER_SPIKES, false, "", "", "", ""),
+            new Level("Adaptability", "twoP_03", "twoP", "", new string[0], 6, new Int32[] { 0, 3, 6, 9 }, 2, "vo_twoP_03", DLevel.eVoType.START, false, "cutscene_uplink", "", "", ""),
+            new Level("Crowd Control", "twoP_04", "twoP", "", new string[0], 6, new Int32[] { 0, 3, 6, 9 }, 2, "vo_twoP_04", DLevel.eVoType.DECAL_SELECT, false, "", "", "", ""),
+            new Level("Exit Interview", "twoP_05", "twoP", "", new string[0], 8, new Int32[] { 1, 3, 6, 10 }, 3, "vo_twoP_05", DLevel.eVoType.FINALLEVEL, false, "email_final", "", "", ""),
+            new Level("Four Corners", "fourP_01", "fourP", "", new string[0], 6, new Int32[] { 0, 3, 6, 9 }, 1, "", DLevel.eVoType.NONE, false, "", "", "", ""),
+            new Level("Relay", "fourP_02", "fourP", "", new string[0], 8, new Int32[] { 1, 4, 8, 12 }, 2, "", DLevel.eVoType.NONE, false, "", "", "", ""),
+            new Level("Gridlock", "fourP_03", "fourP", "", new string[0], 10, new Int32[] { 1, 4, 8, 12 }, 2, "", DLevel.eVoType.NONE, false, "", "", "", ""),
+            new Level("Full House", "fourP_04", "fourP", "", new string[0], 12, new Int32[] { 2, 5, 9, 14 }, 3, "", DLevel.eVoType.NONE, false, "", "", "", ""),
+            new Level("Maze Entry", "vault_four_01", "vault_four", "", new string[0], 8, new Int32[] { 1, 4, 8, 12 }, 2, "", DLevel.eVoType.NONE, false, "", "", "", ""),
+            new Level("Maze Core", "vault_four_02", "vault_four", "", new string[0], 10, new Int32[] { 1, 4, 8, 12 }, 3, "", DLevel.eVoType.NONE, false, "", "", "", ""),
+            new Level("Maze Exit", "vault_four_03", "vault_four", "", new string[0], 12, new Int32[] { 2, 5, 9, 14 }, 3, "", DLevel.eVoType.NONE, false, "", "", "", "")
+        };
+
+        public SheetLevel()
+        {
+        }
+
+        public int Length { get { return _rows.Length; } }
+
+        public Level this[int index] { get { return _rows[index]; } }
+
+        /// <summary>
+        /// Null for a missing or empty prefab name.
+        /// </summary>
+        public Level this[string prefabName]
+        {
+            get
+            {
+                if (string.IsNullOrEmpty(prefabName))
+                    return null;
+                for (int i = 0; i < _rows.Length; i++)
+                {
+                    if (_rows[i] != null && _rows[i].prefabName == prefabName)
+                        return _rows[i];
+                }
+                return null;
+            }
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            for (int i = 0; i < _rows.Length; i++)
+            {
+                if (_rows[i] != null)
+                    yield return _rows[i];
+            }
+        }
+    }
+}
