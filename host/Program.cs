@@ -87,16 +87,19 @@ public static class Program
                 break;
             case "button":
                 int player = int.Parse(w[1]);
-                ReInput.SetButton(player, w[2], true);
+                string action = string.Join(" ", w, 2, w.Length - 2);
+                ReInput.SetButton(player, action, true);
                 Frame();
-                ReInput.SetButton(player, w[2], false);
+                ReInput.SetButton(player, action, false);
                 Frame();
                 break;
             case "axis":
                 int axisPlayer = int.Parse(w[1]);
-                ReInput.SetAxis(axisPlayer, w[2], Number(w[3]));
-                Frames(Number(w[4]));
-                ReInput.SetAxis(axisPlayer, w[2], 0f);
+                // Action names may hold spaces: the words between the player and the two numbers.
+                string axis = string.Join(" ", w, 2, w.Length - 4);
+                ReInput.SetAxis(axisPlayer, axis, Number(w[w.Length - 2]));
+                Frames(Number(w[w.Length - 1]));
+                ReInput.SetAxis(axisPlayer, axis, 0f);
                 Frame();
                 break;
             case "joysticks":

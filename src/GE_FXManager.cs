@@ -35,7 +35,7 @@ public class GE_FXManager : MGObjectContainer
 		GE_PlayerGibsExploder gibs = createGibs("deathJunk_" + playerColor);
 		gibs.numPieces = 12;
 		gibs.pieceSize = 0.22f;
-		gibs.explosionForce = 0.6f;
+		gibs.explosionForce = 0.35f;
 		gibs.explode(origin, color, velocity);
 	}
 
@@ -48,7 +48,7 @@ public class GE_FXManager : MGObjectContainer
 		GE_PlayerGibsExploder gibs = createGibs("bombJunk");
 		gibs.numPieces = 8;
 		gibs.pieceSize = 0.15f;
-		gibs.explosionForce = 0.8f;
+		gibs.explosionForce = 0.45f;
 		gibs.explode(position, color, Vector3.zero);
 		return gibs;
 	}

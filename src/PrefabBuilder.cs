@@ -559,7 +559,7 @@ public class PrefabBuilder
     /// A room: its top light, then a grid of floor tiles one unit apart at y 0. With robots (2 or
     /// 4) each colour gets a spawn tile in the front row and its goal circle tile two rows behind,
     /// in its own column. With no robots it is the menu backdrop: a plain floor under the four menu
-    /// robots at x -3, -1, 1 and 3.
+    /// robots (placed at x -3, -1, 1 and 3) and the area they roam.
     /// </summary>
     public GE_DeathRoom buildRoom(string name, int robots)
     {
@@ -575,11 +575,16 @@ public class PrefabBuilder
             ? new INTERACTION_COLOR[] { INTERACTION_COLOR.red, INTERACTION_COLOR.blue, INTERACTION_COLOR.yellow, INTERACTION_COLOR.green }
             : robots > 0 ? new INTERACTION_COLOR[] { INTERACTION_COLOR.red, INTERACTION_COLOR.blue } : new INTERACTION_COLOR[0];
 
-        // columns 2 apart, centred on x 0
-        int halfWidth = colors.Length > 0 ? colors.Length : 4;
-        for (int x = -halfWidth; x <= halfWidth; x++)
+        // columns 2 apart, centred on x 0; the menu floor also covers where the menu robots roam
+        // (about x -2 to 9, z 0 to 3)
+        bool menu = colors.Length == 0;
+        int minX = menu ? -5 : -colors.Length;
+        int maxX = menu ? 11 : colors.Length;
+        int minZ = menu ? -2 : -1;
+        int maxZ = menu ? 5 : 1;
+        for (int x = minX; x <= maxX; x++)
         {
-            for (int z = -1; z <= 1; z++)
+            for (int z = minZ; z <= maxZ; z++)
             {
                 ENUM_FLOORTYPE type = ENUM_FLOORTYPE.none;
                 INTERACTION_COLOR color = INTERACTION_COLOR.none;
