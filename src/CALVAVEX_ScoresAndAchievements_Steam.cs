@@ -10,21 +10,14 @@ public class CALVAVEX_ScoresAndAchievements_Steam : CALVAVEX_ScoresAndAchievemen
 	protected override void L_Initialise(bool forceLogin)
 	{
 		// Init has just reset both lists, so they are filled again on every call.
-		for (int i = 0; i < UnitySheetsData.Achievement.Length; i++)
+		foreach (string id in UnitySheetsData.Achievement.GetAchievementIDs())
 		{
-			DAchievement a = UnitySheetsData.Achievement[i];
-			if (a != null && !achievements.Contains(a))
-			{
-				achievements.Add(a);
-			}
+			achievements.Add(UnitySheetsData.Achievement[id]);
 		}
 
 		foreach (string id in LeaderboardManager.GetAllLeaderboardIDs())
 		{
-			if (!leaderboards.ContainsKey(id))
-			{
-				leaderboards.Add(id, new LeaderboardData(id, true));
-			}
+			leaderboards.Add(id, new LeaderboardData(id, true));
 		}
 
 		if (CALVAVEXWrappersCore.LogLevel >= TSMGLogLevel.ErrorsAndInitialisation)

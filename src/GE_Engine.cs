@@ -122,6 +122,9 @@ public class GE_Engine : MGCoreSystem
         MGAnalytics.trackEvent("Game", "Start", "Session", customData);
 
         this.numFailsPerRoom = 0;
+        // a new session starts with the good ending, as a bad one is only set by a death in the last room
+        finalGoodEnding = true;
+        finalFadeoutDelay = 0;
 
 		_currentGameType = inMode;
         _currentLevelList = listTag;

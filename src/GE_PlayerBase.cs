@@ -813,7 +813,7 @@ public class GE_PlayerBase : GE_BaseLevelObject
                 if (!_pb.isDead)
                 {
                     _pb.DetachHat();
-                    GE_FXManager.instance.spawnDeathJunk(_pb, colorRef, _pb.interactionColor);
+                    GE_FXManager.instance.spawnDeathJunk(_pb, _pb.colorRef, _pb.interactionColor);
 
                     _pb.gameObject.SetActive(false);
                     _pb.setDeadQuietly();

@@ -11,12 +11,10 @@ public static class MGTime
     /// </summary>
     private const float _physicsStep = 0.02f;
 
-    private static bool _paused = false;
-
     /// <summary>
     /// Game time of this frame, 0 while paused. Inside FixedUpdate this is the fixed step.
     /// </summary>
-    public static float deltaTime { get { return _paused ? 0f : Time.deltaTime; } }
+    public static float deltaTime { get { return Time.deltaTime; } }
 
     public static float deltaTimeUI { get { return Time.unscaledDeltaTime; } }
 
@@ -34,13 +32,16 @@ public static class MGTime
 
     public static float delta50 { get { return deltaTime * 50f; } }
 
+    /// <summary>
+    /// Stops the engine's scaled time, so physics and fixed steps halt with the room.
+    /// </summary>
     public static void Pause()
     {
-        _paused = true;
+        Time.timeScale = 0f;
     }
 
     public static void Unpause()
     {
-        _paused = false;
+        Time.timeScale = 1f;
     }
 }

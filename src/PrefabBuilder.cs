@@ -187,6 +187,15 @@ public class PrefabBuilder
         col.layer = LayerMask.NameToLayer(colliderLayer);
         box(col, new Vector3(0f, 0.05f, 0f), new Vector3(0.8f, 1.1f, 0.8f), false);
 
+        return playerParts<T>(go, rb, name, color, tint);
+    }
+
+    /// <summary>
+    /// The parts every robot's colour class binds: the model, the activation light, the bot light,
+    /// the eyes, the hat point and the parts a hat hides.
+    /// </summary>
+    private T playerParts<T>(GameObject go, Rigidbody rb, string name, INTERACTION_COLOR color, Color tint) where T : GE_PlayerBase
+    {
         MeshRenderer antenna;
         Transform hatPoint;
         List<GE_PlayerEye> eyes;
@@ -419,14 +428,15 @@ public class PrefabBuilder
 
     /// <summary>
     /// A beamer model: body, the ray exit in front of it with the front flare, and the hit flare
-    /// under a locator that the ray moves to where it hits.
+    /// under a locator that the ray moves to where it hits. The exit is level with the model's
+    /// pivot, which the ray lifts half a unit: at the height of a hovering robot's body.
     /// </summary>
     private Transform buildBeamer(string name)
     {
         GameObject go = root(name);
         model(go, _emptyMesh, material(name, _standardShader));
 
-        GameObject rayExit = child(go, "RayExit", new Vector3(0f, 0.4f, 0.5f));
+        GameObject rayExit = child(go, "RayExit", new Vector3(0f, 0f, 0.5f));
         GameObject frontFlareParent = child(rayExit, "FrontFlareParent", Vector3.zero);
         MGBaseObject frontFlare = flare(frontFlareParent, "FrontFlare");
 
@@ -526,29 +536,43 @@ public class PrefabBuilder
     }
 
     /// <summary>
-    /// The title screen's stack of four robot models, red at the bottom, each with its hat point.
-    /// They are display models only: no body and no colour class, so nothing drives them.
+    /// The title screen's stack of four robots, red at the bottom, each with its hat point and a
+    /// flat shadow that turns with it. Each robot carries its colour class (which UI_Botstack puts
+    /// in decal mode) on a kinematic body, and stands on its own solid plinth so its ground ray
+    /// finds a floor; the stack sits above the height where a robot counts as fallen.
     /// </summary>
     private Transform buildBotStack()
     {
         GameObject go = root("UIBotStack");
-        go.transform.localPosition = new Vector3(500f, -450f, -100f);
+        go.transform.localPosition = new Vector3(500f, 0f, -100f);
         go.transform.localScale = Vector3.one * 120f;
 
-        string[] names = { "stackRed", "stackBlue", "stackYellow", "stackGreen" };
-        Color[] tints = { DSColors.Red, DSColors.Blue, DSColors.Yellow, DSColors.Green };
-        Transform[] hatPoints = new Transform[names.Length];
-        for (int i = 0; i < names.Length; i++)
-        {
-            GameObject bot = child(go, names[i], new Vector3(0f, i * 1.1f, 0f));
-            MeshRenderer antenna;
-            List<GE_PlayerEye> eyes;
-            buildRobotModel(bot, names[i], tints[i], out antenna, out hatPoints[i], out eyes);
-        }
+        Transform[] hatPoints = new Transform[4];
+        hatPoints[0] = stackBot<GE_RedPlayer>(go, 0, "stackRed", INTERACTION_COLOR.red, DSColors.Red);
+        hatPoints[1] = stackBot<GE_BluePlayer>(go, 1, "stackBlue", INTERACTION_COLOR.blue, DSColors.Blue);
+        hatPoints[2] = stackBot<GE_YellowPlayer>(go, 2, "stackYellow", INTERACTION_COLOR.yellow, DSColors.Yellow);
+        hatPoints[3] = stackBot<GE_GreenPlayer>(go, 3, "stackGreen", INTERACTION_COLOR.green, DSColors.Green);
 
         UI_Botstack bs = go.AddComponent<UI_Botstack>();
         bs.hatPoints = hatPoints;
         return go.transform;
+    }
+
+    private Transform stackBot<T>(GameObject stack, int i, string name, INTERACTION_COLOR color, Color tint) where T : GE_PlayerBase
+    {
+        GameObject bot = child(stack, name, new Vector3(0f, i * 1.1f, 0f));
+        Rigidbody rb = bot.AddComponent<Rigidbody>();
+        rb.isKinematic = true;
+        T p = playerParts<T>(bot, rb, name, color, tint);
+
+        GameObject plinth = child(stack, name + "Plinth", new Vector3(0f, i * 1.1f - 0.1f, 0f));
+        plinth.layer = LayerMask.NameToLayer("solid");
+        box(plinth, Vector3.zero, new Vector3(0.8f, 0.2f, 0.8f), false);
+
+        GameObject shadow = child(stack, name + "Shadow", new Vector3(0f, i * 1.1f - 0.49f, 0f));
+        model(shadow, _quadMesh, material(name + "_shadow", _unlitShader, Color.black));
+        shadow.AddComponent<TitleBotShadow>().target = bot.transform;
+        return p.hatAttachPoint;
     }
 
     #endregion

@@ -8,14 +8,14 @@ namespace UnitySheetsDataTypes
         private Languages[] _rows = new Languages[10] {
             new Languages("en", "gMainLogo", 0.0f, "DAVE", "IRIS"),
             new Languages("es", "gMainLogo", 0.0f, "DAVE", "IRIS"),
-            new Languages("cns", "gMainLogo", 0.0f, "DAVE", "IRIS"),
-            new Languages("cnt", "gMainLogo", 0.0f, "DAVE", "IRIS"),
+            new Languages("cns", "gMainLogo", 4.0f, "DAVE", "IRIS"),
+            new Languages("cnt", "gMainLogo", 4.0f, "DAVE", "IRIS"),
             new Languages("de", "gMainLogo", 0.0f, "DAVE", "IRIS"),
             new Languages("ru", "gMainLogo", 0.0f, "DAVE", "IRIS"),
             new Languages("pt", "gMainLogo", 0.0f, "DAVE", "IRIS"),
             new Languages("fr", "gMainLogo", 0.0f, "DAVE", "IRIS"),
-            new Languages("ja", "gMainLogo", 0.0f, "DAVE", "IRIS"),
-            new Languages("ko", "gMainLogo", 0.0f, "DAVE", "IRIS")
+            new Languages("ja", "gMainLogo", 4.0f, "DAVE", "IRIS"),
+            new Languages("ko", "gMainLogo", 4.0f, "DAVE", "IRIS")
         };
 
         public SheetLanguages()

@@ -9,12 +9,14 @@ namespace UnitySheetsDataTypes
     public class SheetLevel : IEnumerable
     {
         public string[] labels = new string[] { "displayName","prefabName","playlist","consoleFlag","string[] showFlags","parTotalDeaths","int[] deathRatingTiers","difficulty","voiceoverSoundId","voType","skipOnMobile","cutsceneId","demoStartVO","demoEndVO","demoCutsceneId" };
-        private Level[] _rows = new Level[12] {
+        private Level[] _rows = new Level[14] {
             new Level("Calibration", "twoP_01", "twoP", "", new string[0], 4, new Int32[] { 0, 2, 5, 8 }, 1, "vo_twoP_01", DLevel.eVoType.START, false, "email_welcome", "", "", ""),
             new Level("Sharp Edges", "twoP_02", "twoP", "", new string[0], 5, new Int32[] { 0, 2, 5, 8 }, 1, "vo_twoP_02", DLevel.eVoType.TRIGGER_SPIKES, false, "", "", "", ""),
             new Level("Adaptability", "twoP_03", "twoP", "", new string[0], 6, new Int32[] { 0, 3, 6, 9 }, 2, "vo_twoP_03", DLevel.eVoType.START, false, "cutscene_uplink", "", "", ""),
             new Level("Crowd Control", "twoP_04", "twoP", "", new string[0], 6, new Int32[] { 0, 3, 6, 9 }, 2, "vo_twoP_04", DLevel.eVoType.DECAL_SELECT, false, "", "", "", ""),
-            new Level("Exit Interview", "twoP_05", "twoP", "", new string[0], 8, new Int32[] { 1, 3, 6, 10 }, 3, "vo_twoP_05", DLevel.eVoType.FINALLEVEL, false, "email_final", "", "", ""),
+            new Level("Spare Parts", "twoP_05", "twoP", "", new string[0], 6, new Int32[] { 0, 3, 6, 9 }, 2, "", DLevel.eVoType.START, false, "", "", "", ""),
+            new Level("Overtime", "twoP_06", "twoP", "", new string[0], 7, new Int32[] { 1, 3, 6, 10 }, 3, "", DLevel.eVoType.START, false, "", "", "", ""),
+            new Level("Exit Interview", "twoP_07", "twoP", "", new string[0], 8, new Int32[] { 1, 3, 6, 10 }, 3, "vo_twoP_05", DLevel.eVoType.FINALLEVEL, false, "email_final", "", "", ""),
             new Level("Four Corners", "fourP_01", "fourP", "", new string[0], 6, new Int32[] { 0, 3, 6, 9 }, 1, "", DLevel.eVoType.NONE, false, "", "", "", ""),
             new Level("Relay", "fourP_02", "fourP", "", new string[0], 8, new Int32[] { 1, 4, 8, 12 }, 2, "", DLevel.eVoType.NONE, false, "", "", "", ""),
             new Level("Gridlock", "fourP_03", "fourP", "", new string[0], 10, new Int32[] { 1, 4, 8, 12 }, 2, "", DLevel.eVoType.NONE, false, "", "", "", ""),

@@ -8,7 +8,7 @@ namespace UnitySheetsDataTypes
         private StoryScripting[] _rows = new StoryScripting[3] {
             new StoryScripting("twoP_03", "reverseControls", 6.0f, true, true, false),
             new StoryScripting("twoP_04", "megaSpawn", 1.0f, false, false, true),
-            new StoryScripting("twoP_05", "finalDoor", 0.0f, true, false, false)
+            new StoryScripting("twoP_07", "finalDoor", 0.0f, true, false, false)
         };
 
         public SheetStoryScripting()

@@ -108,6 +108,8 @@ namespace UnityEngine
 							continue;
 						if (b.dynamic && b.index < a.index)
 							continue;
+						if (LayersIgnored(a.collider, b.collider))
+							continue;
 						if (!Overlap(a, b, solids, out float pen, out Vector3 normal, out Vector3 point))
 							continue;
 
@@ -143,6 +145,8 @@ namespace UnityEngine
 					if (b == a || (b.body == a.body) || (!a.collider.isTrigger && !b.collider.isTrigger))
 						continue;
 					if (found.ContainsKey((a.collider, b.collider)))
+						continue;
+					if (LayersIgnored(a.collider, b.collider))
 						continue;
 					if (!Overlap(a, b, null, out float pen, out Vector3 normal, out Vector3 point))
 						continue;
@@ -463,7 +467,7 @@ namespace UnityEngine
 			Vector3 probe = new Vector3(axis == 0 ? face : point.x, axis == 1 ? face : point.y, axis == 2 ? face : point.z);
 			foreach (Entry e in solids)
 			{
-				if (e == a || e == b || (a.body != null && e.body == a.body))
+				if (e == a || e == b || (a.body != null && e.body == a.body) || LayersIgnored(a.collider, e.collider))
 					continue;
 				if (ShapeContains(e.shape, probe))
 					return true;
