@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -17,6 +18,10 @@ public static class Harness
     {
         FrameDriver.Reset();
         Rewired.ReInput.Reset();
+        // The game's statics that outlive the engine stand-in's reset, as they would outlive a scene.
+        typeof(UI_Screen_ModeSelect).GetField("previousSelection", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, "STORY");
+        typeof(MGSoundManager).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        UnityEngine.Random.InitState(1);
         if (!keepData || DataDir == null)
         {
             DataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));

@@ -16,16 +16,9 @@ public class MenuTests : IDisposable
     /// <summary>
     /// A boot as a fresh start of the program: the menu's static memory is cleared first.
     /// </summary>
-    static void Boot(bool keepData = false)
-    {
-        typeof(UI_Screen_ModeSelect).GetField("previousSelection", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, "STORY");
-        typeof(MGSoundManager).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-        Harness.Boot(keepData);
-    }
-
     static void BootToModeSelect(bool keepData = false)
     {
-        Boot(keepData);
+        Harness.Boot(keepData);
         Harness.Seconds(5.5f);
         Harness.Press(KeyCode.Return);
         Harness.Seconds(0.5f);
@@ -81,7 +74,7 @@ public class MenuTests : IDisposable
     [Fact]
     public void StartShowsTheLogoThenLandingWithMusicVersionAndRobots()
     {
-        Boot();
+        Harness.Boot();
         Harness.Seconds(4.5f);
         Assert.IsType<UI_Screen_Startup>(Harness.Screen);
         Harness.Seconds(1f);
@@ -112,14 +105,14 @@ public class MenuTests : IDisposable
     {
         foreach (Action confirm in new Action[] { () => Harness.Press(KeyCode.Return), () => Button("ActionX"), () => Click(Vector3.zero) })
         {
-            Boot();
+            Harness.Boot();
             Harness.Seconds(5.5f);
             confirm();
             Harness.Seconds(0.5f);
             Assert.IsType<UI_Screen_ModeSelect>(Harness.Screen);
         }
 
-        Boot();
+        Harness.Boot();
         Harness.Seconds(5.5f);
         Harness.Press(KeyCode.Escape);
         Assert.True(Application.quitRequested);

@@ -24,9 +24,6 @@ public class StoryTests
         Harness.Boot();
         UserDataManager.PrimaryUser.SetInt("challengeMode", challenge);
         UserDataManager.PrimaryUser.SetInt("subtitles", subtitles ? 1 : 0);
-        // the sound manager outlives the engine stand-in's reset, and its clock restarts
-        MGSoundManager.instance.StopVoice();
-        Random.InitState(1);
         log.Clear();
         AppMain.instance.setState(MAINSTATE.game);
         GE_Engine.instance.startGame(GAMETYPE.twoP, room, "twoP");
