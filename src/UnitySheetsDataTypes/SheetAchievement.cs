@@ -1,8 +1,6 @@
-using System.Collections;
-
 namespace UnitySheetsDataTypes
 {
-    public class SheetAchievement : IEnumerable
+    public class SheetAchievement : Sheet<Achievement>
     {
         public string[] labels = new string[] { "id","PSTrophyPackIndex","isHidden" };
         private Achievement[] _rows = new Achievement[21] {
@@ -33,36 +31,9 @@ namespace UnitySheetsDataTypes
         {
         }
 
-        public int Length { get { return _rows.Length; } }
+        protected override Achievement[] rows { get { return _rows; } }
 
-        public Achievement this[int index] { get { return _rows[index]; } }
-
-        /// <summary>
-        /// Null for a missing or empty id.
-        /// </summary>
-        public Achievement this[string id]
-        {
-            get
-            {
-                if (string.IsNullOrEmpty(id))
-                    return null;
-                for (int i = 0; i < _rows.Length; i++)
-                {
-                    if (_rows[i] != null && _rows[i].id == id)
-                        return _rows[i];
-                }
-                return null;
-            }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            for (int i = 0; i < _rows.Length; i++)
-            {
-                if (_rows[i] != null)
-                    yield return _rows[i];
-            }
-        }
+        protected override string idOf(Achievement row) { return row.id; }
 
         public Achievement story_1 { get { return _rows[0]; } }
         public Achievement story_10 { get { return _rows[1]; } }

@@ -1,12 +1,10 @@
-using System.Collections;
-
 namespace UnitySheetsDataTypes
 {
     /// <summary>
     /// Display text, one column per language (DTranslation order). English fills every column where
     /// no translation is known.
     /// </summary>
-    public class SheetCopy : IEnumerable
+    public class SheetCopy : Sheet<Copy>
     {
         public string[] labels = new string[] { "id","en","es","cns","cnt","de","ru","pt","fr","ja","ko" };
         private Copy[] _rows = new Copy[59] {
@@ -75,36 +73,9 @@ namespace UnitySheetsDataTypes
         {
         }
 
-        public int Length { get { return _rows.Length; } }
+        protected override Copy[] rows { get { return _rows; } }
 
-        public Copy this[int index] { get { return _rows[index]; } }
-
-        /// <summary>
-        /// Null for a missing or empty id.
-        /// </summary>
-        public Copy this[string id]
-        {
-            get
-            {
-                if (string.IsNullOrEmpty(id))
-                    return null;
-                for (int i = 0; i < _rows.Length; i++)
-                {
-                    if (_rows[i] != null && _rows[i].id == id)
-                        return _rows[i];
-                }
-                return null;
-            }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            for (int i = 0; i < _rows.Length; i++)
-            {
-                if (_rows[i] != null)
-                    yield return _rows[i];
-            }
-        }
+        protected override string idOf(Copy row) { return row.id; }
 
         public Copy txt_email_skip { get { return _rows[0]; } }
         public Copy txt_ui_DISCOVERED { get { return _rows[1]; } }

@@ -1,8 +1,6 @@
-using System.Collections;
-
 namespace UnitySheetsDataTypes
 {
-    public class SheetCredits : IEnumerable
+    public class SheetCredits : Sheet<Credits>
     {
         public string[] labels = new string[] { "creditType","role","name","quote","platformExclusive","endGameCreditsOnly" };
         private Credits[] _rows = new Credits[9] {
@@ -21,35 +19,8 @@ namespace UnitySheetsDataTypes
         {
         }
 
-        public int Length { get { return _rows.Length; } }
+        protected override Credits[] rows { get { return _rows; } }
 
-        public Credits this[int index] { get { return _rows[index]; } }
-
-        /// <summary>
-        /// Null for a missing or empty id.
-        /// </summary>
-        public Credits this[string id]
-        {
-            get
-            {
-                if (string.IsNullOrEmpty(id))
-                    return null;
-                for (int i = 0; i < _rows.Length; i++)
-                {
-                    if (_rows[i] != null && _rows[i].name == id)
-                        return _rows[i];
-                }
-                return null;
-            }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            for (int i = 0; i < _rows.Length; i++)
-            {
-                if (_rows[i] != null)
-                    yield return _rows[i];
-            }
-        }
+        protected override string idOf(Credits row) { return row.name; }
     }
 }

@@ -1,8 +1,6 @@
-using System.Collections;
-
 namespace UnitySheetsDataTypes
 {
-    public class SheetCutscene : IEnumerable
+    public class SheetCutscene : Sheet<Cutscene>
     {
         public string[] labels = new string[] { "id","title","body","soundId","duration" };
         private Cutscene[] _rows = new Cutscene[1] {
@@ -13,35 +11,8 @@ namespace UnitySheetsDataTypes
         {
         }
 
-        public int Length { get { return _rows.Length; } }
+        protected override Cutscene[] rows { get { return _rows; } }
 
-        public Cutscene this[int index] { get { return _rows[index]; } }
-
-        /// <summary>
-        /// Null for a missing or empty id.
-        /// </summary>
-        public Cutscene this[string id]
-        {
-            get
-            {
-                if (string.IsNullOrEmpty(id))
-                    return null;
-                for (int i = 0; i < _rows.Length; i++)
-                {
-                    if (_rows[i] != null && _rows[i].id == id)
-                        return _rows[i];
-                }
-                return null;
-            }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            for (int i = 0; i < _rows.Length; i++)
-            {
-                if (_rows[i] != null)
-                    yield return _rows[i];
-            }
-        }
+        protected override string idOf(Cutscene row) { return row.id; }
     }
 }

@@ -1,8 +1,6 @@
-using System.Collections;
-
 namespace UnitySheetsDataTypes
 {
-    public class SheetEmail : IEnumerable
+    public class SheetEmail : Sheet<Email>
     {
         public string[] labels = new string[] { "id","subject","sender","body","date","soundId","duration","specialBuildFlag" };
         private Email[] _rows = new Email[2] {
@@ -14,35 +12,8 @@ namespace UnitySheetsDataTypes
         {
         }
 
-        public int Length { get { return _rows.Length; } }
+        protected override Email[] rows { get { return _rows; } }
 
-        public Email this[int index] { get { return _rows[index]; } }
-
-        /// <summary>
-        /// Null for a missing or empty id.
-        /// </summary>
-        public Email this[string id]
-        {
-            get
-            {
-                if (string.IsNullOrEmpty(id))
-                    return null;
-                for (int i = 0; i < _rows.Length; i++)
-                {
-                    if (_rows[i] != null && _rows[i].id == id)
-                        return _rows[i];
-                }
-                return null;
-            }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            for (int i = 0; i < _rows.Length; i++)
-            {
-                if (_rows[i] != null)
-                    yield return _rows[i];
-            }
-        }
+        protected override string idOf(Email row) { return row.id; }
     }
 }

@@ -1,8 +1,6 @@
-using System.Collections;
-
 namespace UnitySheetsDataTypes
 {
-    public class SheetLanguages : IEnumerable
+    public class SheetLanguages : Sheet<Languages>
     {
         public string[] labels = new string[] { "id","titleGraphic","subtitleSizeModifier","daveName","irisName" };
         private Languages[] _rows = new Languages[10] {
@@ -22,36 +20,9 @@ namespace UnitySheetsDataTypes
         {
         }
 
-        public int Length { get { return _rows.Length; } }
+        protected override Languages[] rows { get { return _rows; } }
 
-        public Languages this[int index] { get { return _rows[index]; } }
-
-        /// <summary>
-        /// Null for a missing or empty id.
-        /// </summary>
-        public Languages this[string id]
-        {
-            get
-            {
-                if (string.IsNullOrEmpty(id))
-                    return null;
-                for (int i = 0; i < _rows.Length; i++)
-                {
-                    if (_rows[i] != null && _rows[i].id == id)
-                        return _rows[i];
-                }
-                return null;
-            }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            for (int i = 0; i < _rows.Length; i++)
-            {
-                if (_rows[i] != null)
-                    yield return _rows[i];
-            }
-        }
+        protected override string idOf(Languages row) { return row.id; }
 
         public Languages en { get { return _rows[0]; } }
         public Languages es { get { return _rows[1]; } }

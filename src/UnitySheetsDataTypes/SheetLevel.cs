@@ -1,12 +1,11 @@
 using System;
-using System.Collections;
 
 namespace UnitySheetsDataTypes
 {
     /// <summary>
     /// Levels in playlist order; the string indexer looks a level up by prefabName.
     /// </summary>
-    public class SheetLevel : IEnumerable
+    public class SheetLevel : Sheet<Level>
     {
         public string[] labels = new string[] { "displayName","prefabName","playlist","consoleFlag","string[] showFlags","parTotalDeaths","int[] deathRatingTiers","difficulty","voiceoverSoundId","voType","skipOnMobile","cutsceneId","demoStartVO","demoEndVO","demoCutsceneId" };
         private Level[] _rows = new Level[14] {
@@ -30,35 +29,8 @@ namespace UnitySheetsDataTypes
         {
         }
 
-        public int Length { get { return _rows.Length; } }
+        protected override Level[] rows { get { return _rows; } }
 
-        public Level this[int index] { get { return _rows[index]; } }
-
-        /// <summary>
-        /// Null for a missing or empty prefab name.
-        /// </summary>
-        public Level this[string prefabName]
-        {
-            get
-            {
-                if (string.IsNullOrEmpty(prefabName))
-                    return null;
-                for (int i = 0; i < _rows.Length; i++)
-                {
-                    if (_rows[i] != null && _rows[i].prefabName == prefabName)
-                        return _rows[i];
-                }
-                return null;
-            }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            for (int i = 0; i < _rows.Length; i++)
-            {
-                if (_rows[i] != null)
-                    yield return _rows[i];
-            }
-        }
+        protected override string idOf(Level row) { return row.prefabName; }
     }
 }

@@ -1,8 +1,6 @@
-using System.Collections;
-
 namespace UnitySheetsDataTypes
 {
-    public class SheetSound : IEnumerable
+    public class SheetSound : Sheet<Sound>
     {
         public string[] labels = new string[] { "id","isVO","volume","playOnController","stopIfVoicePlaying","nonRepeatPlay","refillPool","string[] files","string[] alternateFiles" };
         private Sound[] _rows = new Sound[52] {
@@ -64,36 +62,9 @@ namespace UnitySheetsDataTypes
         {
         }
 
-        public int Length { get { return _rows.Length; } }
+        protected override Sound[] rows { get { return _rows; } }
 
-        public Sound this[int index] { get { return _rows[index]; } }
-
-        /// <summary>
-        /// Null for a missing or empty id.
-        /// </summary>
-        public Sound this[string id]
-        {
-            get
-            {
-                if (string.IsNullOrEmpty(id))
-                    return null;
-                for (int i = 0; i < _rows.Length; i++)
-                {
-                    if (_rows[i] != null && _rows[i].id == id)
-                        return _rows[i];
-                }
-                return null;
-            }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            for (int i = 0; i < _rows.Length; i++)
-            {
-                if (_rows[i] != null)
-                    yield return _rows[i];
-            }
-        }
+        protected override string idOf(Sound row) { return row.id; }
 
         public Sound explosion { get { return _rows[0]; } }
         public Sound laser_activate { get { return _rows[1]; } }

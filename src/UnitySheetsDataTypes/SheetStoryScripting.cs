@@ -1,8 +1,6 @@
-using System.Collections;
-
 namespace UnitySheetsDataTypes
 {
-    public class SheetStoryScripting : IEnumerable
+    public class SheetStoryScripting : Sheet<StoryScripting>
     {
         public string[] labels = new string[] { "levelPrefabName","eventID","eventDelay","playOnce","instantApplyOnReset","restartEventOnDeath" };
         private StoryScripting[] _rows = new StoryScripting[3] {
@@ -15,36 +13,9 @@ namespace UnitySheetsDataTypes
         {
         }
 
-        public int Length { get { return _rows.Length; } }
+        protected override StoryScripting[] rows { get { return _rows; } }
 
-        public StoryScripting this[int index] { get { return _rows[index]; } }
-
-        /// <summary>
-        /// Null for a missing or empty id.
-        /// </summary>
-        public StoryScripting this[string id]
-        {
-            get
-            {
-                if (string.IsNullOrEmpty(id))
-                    return null;
-                for (int i = 0; i < _rows.Length; i++)
-                {
-                    if (_rows[i] != null && _rows[i].eventID == id)
-                        return _rows[i];
-                }
-                return null;
-            }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            for (int i = 0; i < _rows.Length; i++)
-            {
-                if (_rows[i] != null)
-                    yield return _rows[i];
-            }
-        }
+        protected override string idOf(StoryScripting row) { return row.eventID; }
 
         /// <summary>
         /// The filled rows, in sheet order.

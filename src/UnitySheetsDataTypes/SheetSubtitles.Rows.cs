@@ -1,16 +1,14 @@
-using System.Collections;
-
 namespace UnitySheetsDataTypes
 {
     /// <summary>
     /// Rows of the subtitle sheet, one per voice file, keyed by the file name. The rows fill the
     /// first slots of _rows on first use; Length counts the filled slots.
     /// </summary>
-    public partial class SheetSubtitles
+    public partial class SheetSubtitles : Sheet<Subtitles>
     {
         private bool _filled;
 
-        private Subtitles[] rows
+        protected override Subtitles[] rows
         {
             get
             {
@@ -76,7 +74,7 @@ namespace UnitySheetsDataTypes
             }
         }
 
-        public int Length
+        public override int Length
         {
             get
             {
@@ -88,35 +86,6 @@ namespace UnitySheetsDataTypes
             }
         }
 
-        public Subtitles this[int index] { get { return rows[index]; } }
-
-        /// <summary>
-        /// Null for a missing or empty id.
-        /// </summary>
-        public Subtitles this[string id]
-        {
-            get
-            {
-                if (string.IsNullOrEmpty(id))
-                    return null;
-                Subtitles[] r = rows;
-                for (int i = 0; i < r.Length; i++)
-                {
-                    if (r[i] != null && r[i].id == id)
-                        return r[i];
-                }
-                return null;
-            }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            Subtitles[] r = rows;
-            for (int i = 0; i < r.Length; i++)
-            {
-                if (r[i] != null)
-                    yield return r[i];
-            }
-        }
+        protected override string idOf(Subtitles row) { return row.id; }
     }
 }
