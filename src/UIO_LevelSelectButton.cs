@@ -122,7 +122,7 @@ public class UIO_LevelSelectButton : MGUIObject
             #endregion
 
             #region Longest Time Field
-            // Quad-player levels show just red and blue counts; yellow and green stay empty but
+            // Two-player levels show just red and blue counts; yellow and green stay empty but
             // exist so the blanking code below can always call them.
             if (levelPlayerType == GAMETYPE.twoP)
             {
