@@ -18,8 +18,4 @@ public class DCredits
     public string quote;
     public string platformExclusive;
     public bool endGameCreditsOnly;
-
-    public DCredits()
-    {
-    }
 }

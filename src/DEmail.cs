@@ -12,8 +12,4 @@ public class DEmail
     public string soundId;
     public float duration;
     public string specialBuildFlag;
-
-    public DEmail()
-    {
-    }
 }

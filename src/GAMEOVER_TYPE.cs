@@ -3,6 +3,5 @@
 /// </summary>
 public enum GAMEOVER_TYPE
 {
-    win,
-    lose
+    win
 }

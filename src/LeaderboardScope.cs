@@ -3,6 +3,5 @@
 /// </summary>
 public enum LeaderboardScope
 {
-    Global,
-    FriendsOnly
+    Global
 }

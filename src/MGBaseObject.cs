@@ -163,12 +163,6 @@ public class MGBaseObject : MonoBehaviour
         set { Vector3 v = transform.localScale; v.z = value; transform.localScale = v; }
     }
 
-    public float rx
-    {
-        get { return transform.localEulerAngles.x * Mathf.Deg2Rad; }
-        set { Vector3 v = transform.localEulerAngles; v.x = value * Mathf.Rad2Deg; transform.localEulerAngles = v; }
-    }
-
     public float ry
     {
         get { return transform.localEulerAngles.y * Mathf.Deg2Rad; }

@@ -72,7 +72,7 @@ public class MGSoundManager
         }
 
         Debug.Log("Sound: " + file);
-        return new MGSoundObj(file, pitch);
+        return new MGSoundObj(file);
     }
 
     public void stopSound(MGSoundObj soundObj)

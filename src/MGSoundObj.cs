@@ -4,13 +4,11 @@
 public class MGSoundObj
 {
     public string fileName;
-    public float pitch;
     public bool isPlaying;
 
-    public MGSoundObj(string fileName, float pitch)
+    public MGSoundObj(string fileName)
     {
         this.fileName = fileName;
-        this.pitch = pitch;
         isPlaying = true;
     }
 }

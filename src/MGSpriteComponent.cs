@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The sprite of a UI object made by createSprite. Art is blank: the sprite is a quad of
-/// defaultSize, named after the graphic, with its frame index and animation settings kept.
+/// defaultSize, named after the graphic, with its animation settings kept.
 /// </summary>
 public class MGSpriteComponent : MonoBehaviour
 {
@@ -13,10 +13,11 @@ public class MGSpriteComponent : MonoBehaviour
     public float height = defaultSize;
     public float framerate = 0f;
     public bool loopAnimation = false;
-    public int currentFrame = 0;
 
+    /// <summary>
+    /// Art is blank, so there is no frame to show.
+    /// </summary>
     public void setCurrentFrame(int frame)
     {
-        currentFrame = frame;
     }
 }

@@ -2,7 +2,7 @@ using System;
 
 /// <summary>
 /// A click or confirm handler registered on a screen for one UI object, found by the name of that
-/// object's collider. intVal and stringVal travel with it back to the handler.
+/// object's collider. intVal travels with it back to the handler.
 /// </summary>
 public class MGUIInteraction
 {
@@ -14,17 +14,13 @@ public class MGUIInteraction
     public MGUIObject parentObj;
     public Action<MGUIInteraction> methodCall;
     public interactionPhase phase;
-    public float pressScale;
-    public string stringVal;
     public int intVal;
 
-    public MGUIInteraction(MGUIObject parentObj, Action<MGUIInteraction> methodCall, interactionPhase phase, float pressScale, string stringVal, int intVal)
+    public MGUIInteraction(MGUIObject parentObj, Action<MGUIInteraction> methodCall, interactionPhase phase, int intVal)
     {
         this.parentObj = parentObj;
         this.methodCall = methodCall;
         this.phase = phase;
-        this.pressScale = pressScale;
-        this.stringVal = stringVal;
         this.intVal = intVal;
     }
 }

@@ -180,7 +180,7 @@ public class MGUIScreenBase : MGUIObject
             obj.gameObject.layer = uiLayer;
         }
 
-        _interactions[col.name] = new MGUIInteraction(obj, methodCall, phase, pressScale, stringVal, intVal);
+        _interactions[col.name] = new MGUIInteraction(obj, methodCall, phase, intVal);
     }
 
     /// <summary>

@@ -5,10 +5,6 @@ namespace UnitySheetsDataTypes
     /// </summary>
     public class Achievement : DAchievement
     {
-        public Achievement()
-        {
-        }
-
         public Achievement(string id, int PSTrophyPackIndex, bool isHidden) : base(id, PSTrophyPackIndex, isHidden)
         {
         }

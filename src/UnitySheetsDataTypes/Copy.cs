@@ -5,10 +5,6 @@ namespace UnitySheetsDataTypes
     /// </summary>
     public class Copy : DTranslation
     {
-        public Copy()
-        {
-        }
-
         public Copy(string id, string en, string es, string cns, string cnt, string de, string ru, string pt, string fr, string ja, string ko)
         {
             this.id = id;

@@ -5,10 +5,6 @@ namespace UnitySheetsDataTypes
     /// </summary>
     public class Credits : DCredits
     {
-        public Credits()
-        {
-        }
-
         public Credits(eCreditType creditType, string role, string name, string quote, string platformExclusive, bool endGameCreditsOnly)
         {
             this.creditType = creditType;

@@ -12,10 +12,6 @@ namespace UnitySheetsDataTypes
         public string soundId;
         public float duration;
 
-        public Cutscene()
-        {
-        }
-
         public Cutscene(string id, string title, string body, string soundId, float duration)
         {
             this.id = id;

@@ -5,10 +5,6 @@ namespace UnitySheetsDataTypes
     /// </summary>
     public class Email : DEmail
     {
-        public Email()
-        {
-        }
-
         public Email(string id, string subject, string sender, string body, string date, string soundId, float duration, string specialBuildFlag)
         {
             this.id = id;

@@ -12,10 +12,6 @@ namespace UnitySheetsDataTypes
         public string daveName;
         public string irisName;
 
-        public Languages()
-        {
-        }
-
         public Languages(string id, string titleGraphic, float subtitleSizeModifier, string daveName, string irisName)
         {
             this.id = id;

@@ -2,7 +2,6 @@ namespace UnitySheetsDataTypes
 {
     public class SheetAchievement : Sheet<Achievement>
     {
-        public string[] labels = new string[] { "id","PSTrophyPackIndex","isHidden" };
         private Achievement[] _rows = new Achievement[21] {
             new Achievement("story_1", 1, false),
             new Achievement("story_10", 2, false),

@@ -6,7 +6,6 @@ namespace UnitySheetsDataTypes
     /// </summary>
     public class SheetCopy : Sheet<Copy>
     {
-        public string[] labels = new string[] { "id","en","es","cns","cnt","de","ru","pt","fr","ja","ko" };
         private Copy[] _rows = new Copy[59] {
             new Copy("txt_email_skip", "SKIP", "SKIP", "SKIP", "SKIP", "SKIP", "SKIP", "SKIP", "SKIP", "SKIP", "SKIP"),
             new Copy("txt_ui_DISCOVERED", "DISCOVERED", "DISCOVERED", "DISCOVERED", "DISCOVERED", "DISCOVERED", "DISCOVERED", "DISCOVERED", "DISCOVERED", "DISCOVERED", "DISCOVERED"),

@@ -2,7 +2,6 @@ namespace UnitySheetsDataTypes
 {
     public class SheetCredits : Sheet<Credits>
     {
-        public string[] labels = new string[] { "creditType","role","name","quote","platformExclusive","endGameCreditsOnly" };
         private Credits[] _rows = new Credits[9] {
             new Credits(DCredits.eCreditType.Image, "", "gCreditsGood", "gCreditsBad", "", true),
             new Credits(DCredits.eCreditType.Person, "DESIGN", "THE DESIGN TEAM", "Measure twice, explode once", "", false),

@@ -2,7 +2,6 @@ namespace UnitySheetsDataTypes
 {
     public class SheetCutscene : Sheet<Cutscene>
     {
-        public string[] labels = new string[] { "id","title","body","soundId","duration" };
         private Cutscene[] _rows = new Cutscene[1] {
             new Cutscene("cutscene_uplink", "txt_cutscene_uplink_title", "txt_cutscene_uplink_body", "cutscene_uplink_vo", 8.0f)
         };

@@ -2,7 +2,6 @@ namespace UnitySheetsDataTypes
 {
     public class SheetLanguages : Sheet<Languages>
     {
-        public string[] labels = new string[] { "id","titleGraphic","subtitleSizeModifier","daveName","irisName" };
         private Languages[] _rows = new Languages[10] {
             new Languages("en", "gMainLogo", 0.0f, "DAVE", "IRIS"),
             new Languages("es", "gMainLogo", 0.0f, "DAVE", "IRIS"),

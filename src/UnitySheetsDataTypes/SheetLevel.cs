@@ -7,7 +7,6 @@ namespace UnitySheetsDataTypes
     /// </summary>
     public class SheetLevel : Sheet<Level>
     {
-        public string[] labels = new string[] { "displayName","prefabName","playlist","consoleFlag","string[] showFlags","parTotalDeaths","int[] deathRatingTiers","difficulty","voiceoverSoundId","voType","skipOnMobile","cutsceneId","demoStartVO","demoEndVO","demoCutsceneId" };
         private Level[] _rows = new Level[14] {
             new Level("Calibration", "twoP_01", "twoP", "", new string[0], 4, new Int32[] { 0, 2, 5, 8 }, 1, "vo_twoP_01", DLevel.eVoType.START, false, "email_welcome", "", "", ""),
             new Level("Sharp Edges", "twoP_02", "twoP", "", new string[0], 5, new Int32[] { 0, 2, 5, 8 }, 1, "vo_twoP_02", DLevel.eVoType.TRIGGER_SPIKES, false, "", "", "", ""),

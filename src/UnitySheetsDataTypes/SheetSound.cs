@@ -2,7 +2,6 @@ namespace UnitySheetsDataTypes
 {
     public class SheetSound : Sheet<Sound>
     {
-        public string[] labels = new string[] { "id","isVO","volume","playOnController","stopIfVoicePlaying","nonRepeatPlay","refillPool","string[] files","string[] alternateFiles" };
         private Sound[] _rows = new Sound[52] {
             new Sound("explosion", false, 1.0f, false, false, false, false, new string[] { "sfx_explosion_01", "sfx_explosion_02" }, new string[0]),
             new Sound("laser_activate", false, 0.8f, false, false, false, false, new string[] { "sfx_laser_on" }, new string[0]),

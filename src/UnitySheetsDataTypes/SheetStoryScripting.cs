@@ -2,7 +2,6 @@ namespace UnitySheetsDataTypes
 {
     public class SheetStoryScripting : Sheet<StoryScripting>
     {
-        public string[] labels = new string[] { "levelPrefabName","eventID","eventDelay","playOnce","instantApplyOnReset","restartEventOnDeath" };
         private StoryScripting[] _rows = new StoryScripting[3] {
             new StoryScripting("twoP_03", "reverseControls", 6.0f, true, true, false),
             new StoryScripting("twoP_04", "megaSpawn", 1.0f, false, false, true),

@@ -5,10 +5,6 @@ namespace UnitySheetsDataTypes
     /// </summary>
     public class Sound : DSound
     {
-        public Sound()
-        {
-        }
-
         public Sound(string id, bool isVO, float volume, bool playOnController, bool stopIfVoicePlaying, bool nonRepeatPlay, bool refillPool, string[] files, string[] alternateFiles)
             : base(id, isVO, volume, playOnController, stopIfVoicePlaying, nonRepeatPlay, refillPool, files, alternateFiles)
         {

@@ -5,10 +5,6 @@ namespace UnitySheetsDataTypes
     /// </summary>
     public class StoryScripting : DStoryScripting
     {
-        public StoryScripting()
-        {
-        }
-
         public StoryScripting(string levelPrefabName, string eventID, float eventDelay, bool playOnce, bool instantApplyOnReset, bool restartEventOnDeath)
             : base(levelPrefabName, eventID, eventDelay, playOnce, instantApplyOnReset, restartEventOnDeath)
         {

@@ -1,7 +1,7 @@
 // Stand-in for Rewired's controllers: Controller, Joystick, Keyboard, Mouse, ControllerType and the connection event arguments.
 namespace Rewired
 {
-	public enum ControllerType { Keyboard = 0, Mouse = 1, Joystick = 2, Custom = 20 }
+	public enum ControllerType { Keyboard = 0, Mouse = 1, Joystick = 2 }
 
 	public class Controller
 	{
@@ -38,8 +38,6 @@ namespace Rewired
 		public int vibrationMotorCount { get { return 2; } }
 
 		public void SetVibration(int motorIndex, float motorLevel, float duration) { }
-
-		public void StopVibration() { }
 	}
 
 	public class ControllerStatusChangedEventArgs : System.EventArgs

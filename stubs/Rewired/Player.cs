@@ -145,7 +145,5 @@ namespace Rewired
 				return _seenFrame == frame ? _old : _value;
 			return _value;
 		}
-
-		public bool active { get { return _value != 0f; } }
 	}
 }

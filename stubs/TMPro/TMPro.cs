@@ -31,9 +31,6 @@ namespace TMPro
 		public float characterSpacing = 0f;
 		public float lineSpacing = 0f;
 
-		public float preferredWidth { get { return GetPreferredValues(text, 0f, 0f).x; } }
-		public float preferredHeight { get { return GetPreferredValues(text, 0f, 0f).y; } }
-
 		/// <summary>
 		/// Size of the text laid out in a box of the given width (0: no wrapping); lines break at
 		/// spaces, and a word longer than the box keeps its own line. The height limit is not used.

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Rendering: the enums the game sets.
 namespace UnityEngine.Rendering
 {
-	public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+	public enum ShadowCastingMode { Off, On }
 }

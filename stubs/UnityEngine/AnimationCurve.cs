@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+	public enum WrapMode { Loop = 2, PingPong = 4, ClampForever = 8 }
 
 	public struct Keyframe
 	{
@@ -27,7 +27,6 @@ namespace UnityEngine
 	{
 		readonly List<Keyframe> _keys = new List<Keyframe>();
 
-		public AnimationCurve() { }
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
 		public WrapMode preWrapMode { get; set; } = WrapMode.ClampForever;
@@ -38,19 +37,6 @@ namespace UnityEngine
 			set { _keys.Clear(); if (value != null) _keys.AddRange(value); _keys.Sort((a, b) => a.time.CompareTo(b.time)); }
 		}
 		public int length { get { return _keys.Count; } }
-		public Keyframe this[int index] { get { return _keys[index]; } }
-
-		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-		public int AddKey(Keyframe key)
-		{
-			foreach (var k in _keys) if (k.time == key.time) return -1;
-			int i = 0;
-			while (i < _keys.Count && _keys[i].time < key.time) i++;
-			_keys.Insert(i, key);
-			return i;
-		}
-		public int MoveKey(int index, Keyframe key) { _keys.RemoveAt(index); return AddKey(key); }
-		public void RemoveKey(int index) { _keys.RemoveAt(index); }
 
 		public float Evaluate(float time)
 		{
@@ -80,20 +66,10 @@ namespace UnityEngine
 			return time;
 		}
 
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
-			float s = (valueEnd - valueStart) / (timeEnd - timeStart);
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, s), new Keyframe(timeEnd, valueEnd, s, 0f));
-		}
 		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{
 			if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-		}
-		public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, value, 0f, 0f), new Keyframe(timeEnd, value, 0f, 0f));
 		}
 	}
 }

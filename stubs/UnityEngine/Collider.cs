@@ -28,15 +28,6 @@ namespace UnityEngine
 		/// <summary>The nearest Rigidbody up the hierarchy.</summary>
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
-		public Bounds bounds
-		{
-			get
-			{
-				PhysicsShape s = GetShape();
-				return new Bounds(s.center, s.max - s.min);
-			}
-		}
-
 		internal abstract PhysicsShape GetShape();
 	}
 

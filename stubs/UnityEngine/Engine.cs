@@ -33,10 +33,6 @@ namespace UnityEngine
 			_components.Add(c);
 			if (c is MonoBehaviour mb) { mb._life = GetLife(mb.GetType()); _behaviours.Add(mb); }
 		}
-		internal static IEnumerable<GameObject> AllGameObjects()
-		{
-			foreach (var go in _objects.ToArray()) if (!go._destroyed) yield return go;
-		}
 		internal static List<Object> FindAll(Type type, bool includeInactive)
 		{
 			var l = new List<Object>();
@@ -248,10 +244,6 @@ namespace UnityEngine
 		internal static void CancelInvokes(MonoBehaviour owner, string method)
 		{
 			_invokes.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return _invokes.Exists(e => e.owner == (object)owner && (method == null || e.method == method));
 		}
 		internal static void RunInvokes()
 		{

@@ -6,7 +6,6 @@ using System.Reflection;
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
 	public sealed class GameObject : Object
 	{
@@ -14,12 +13,7 @@ namespace UnityEngine
 		internal bool _activeSelf = true;
 		Transform _transform;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (var t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool register)
 		{
 			this.name = name;
@@ -45,9 +39,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		[Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		public void SetActive(bool value)
 		{
@@ -81,45 +72,24 @@ namespace UnityEngine
 			foreach (var c in _components) if (!c._destroyed && type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public Component GetComponent(string type)
-		{
-			foreach (var c in _components) if (!c._destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
-		public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
 		public T[] GetComponents<T>() { var l = new List<T>(); CollectOwn(typeof(T), l); return l.ToArray(); }
-		public void GetComponents<T>(List<T> results) { results.Clear(); CollectOwn(typeof(T), results); }
-		public Component[] GetComponents(Type type) { var l = new List<Component>(); CollectOwn(type, l); return l.ToArray(); }
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
 			var l = new List<Component>(); CollectChildren(type, l, includeInactive, true); return l.Count > 0 ? l[0] : null;
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { var l = new List<T>(); CollectChildren(typeof(T), l, includeInactive, false); return l.ToArray(); }
-		public void GetComponentsInChildren<T>(List<T> results) { results.Clear(); CollectChildren(typeof(T), results, false, false); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); CollectChildren(typeof(T), results, includeInactive, false); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { var l = new List<Component>(); CollectChildren(type, l, includeInactive, false); return l.ToArray(); }
 
 		public T GetComponentInParent<T>() { return GetComponentInParent<T>(false); }
 		public T GetComponentInParent<T>(bool includeInactive) { return (T)(object)GetComponentInParent(typeof(T), includeInactive); }
-		public Component GetComponentInParent(Type type) { return GetComponentInParent(type, false); }
 		public Component GetComponentInParent(Type type, bool includeInactive)
 		{
 			for (var t = _transform; t != null; t = t._parent)
 				if (includeInactive || t._gameObject.activeInHierarchy) { var c = t._gameObject.GetComponent(type); if (c != null) return c; }
 			return null;
-		}
-		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-		public T[] GetComponentsInParent<T>(bool includeInactive)
-		{
-			var l = new List<T>();
-			for (var t = _transform; t != null; t = t._parent)
-				if (includeInactive || t._gameObject.activeInHierarchy) t._gameObject.CollectOwn(typeof(T), l);
-			return l.ToArray();
 		}
 
 		void CollectOwn<T>(Type type, List<T> into)
@@ -141,9 +111,6 @@ namespace UnityEngine
 		}
 
 		// ---- messages ----
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!activeInHierarchy) return;
@@ -156,45 +123,6 @@ namespace UnityEngine
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-			foreach (var ch in _transform._children.ToArray()) ch._gameObject.BroadcastMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-		}
-
-		// ---- statics ----
-		public static GameObject Find(string name)
-		{
-			if (string.IsNullOrEmpty(name)) return null;
-			if (name.Contains("/"))
-			{
-				string path = name.TrimStart('/');
-				string first = path.Split('/')[0];
-				string rest = path.Substring(first.Length).TrimStart('/');
-				foreach (var go in Engine.AllGameObjects())
-					if (go.transform._parent == null && go.name == first && go.activeInHierarchy)
-					{
-						if (rest.Length == 0) return go;
-						var t = go.transform.Find(rest);
-						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-					}
-				return null;
-			}
-			foreach (var go in Engine.AllGameObjects()) if (go.name == name && go.activeInHierarchy) return go;
-			return null;
-		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (var go in Engine.AllGameObjects()) if (go.tag == tag && go.activeInHierarchy) return go;
-			return null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			var l = new List<GameObject>();
-			foreach (var go in Engine.AllGameObjects()) if (go.tag == tag && go.activeInHierarchy) l.Add(go);
-			return l.ToArray();
 		}
 	}
 }

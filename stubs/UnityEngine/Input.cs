@@ -12,10 +12,6 @@ namespace UnityEngine
 		static Vector3 _mouse, _prevMouse, _mouseDelta;
 
 		public static Vector3 mousePosition { get { return _mouse; } }
-		public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
-		public static bool mousePresent { get { return true; } }
-		public static bool anyKey { get { return _held.Count > 0; } }
-		public static bool anyKeyDown { get { return _down.Count > 0; } }
 		public static string inputString { get; private set; } = "";
 
 		// ---- set by the host (stand-in's own) ----
@@ -51,46 +47,7 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return _held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return _up.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(Parse(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(Parse(name)); }
-		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-
-		public static float GetAxisRaw(string axisName)
-		{
-			switch (axisName)
-			{
-				case "Horizontal": return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1f : 0f);
-				case "Vertical": return (GetKey(KeyCode.UpArrow) || GetKey(KeyCode.W) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) || GetKey(KeyCode.S) ? 1f : 0f);
-				case "Mouse X": return _mouseDelta.x * 0.1f;
-				case "Mouse Y": return _mouseDelta.y * 0.1f;
-				default: return 0f;
-			}
-		}
-		public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
-
-		/// <summary>Unity's key name strings ("a", "space", "left shift", "up"...).</summary>
-		static KeyCode Parse(string name)
-		{
-			var n = name.Trim().ToLowerInvariant();
-			if (n.Length == 1 && n[0] >= 'a' && n[0] <= 'z') return (KeyCode)n[0];
-			if (n.Length == 1 && n[0] >= '0' && n[0] <= '9') return KeyCode.Alpha0 + (n[0] - '0');
-			switch (n)
-			{
-				case "up": return KeyCode.UpArrow;
-				case "down": return KeyCode.DownArrow;
-				case "left": return KeyCode.LeftArrow;
-				case "right": return KeyCode.RightArrow;
-				case "enter": return KeyCode.KeypadEnter;
-				case "left ctrl": return KeyCode.LeftControl;
-				case "right ctrl": return KeyCode.RightControl;
-				case "left cmd": return KeyCode.LeftCommand;
-				case "right cmd": return KeyCode.RightCommand;
-			}
-			if (Enum.TryParse(n.Replace(" ", ""), true, out KeyCode k)) return k;
-			throw new ArgumentException("Input Key named: " + name + " is unknown");
-		}
 	}
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
 		static string[] _names;
 		int m_Mask;
 
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
 
@@ -42,7 +41,6 @@ namespace UnityEngine
 			for (int i = 0; i < 32; i++) if (n[i] != null && n[i] == layerName) return i;
 			return -1;
 		}
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? Names[layer] ?? "" : ""; }
 		public static int GetMask(params string[] layerNames)
 		{
 			int mask = 0;

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-	public enum FindObjectsSortMode { None, InstanceID }
-	public enum FindObjectsInactive { Exclude, Include }
+	public enum HideFlags { HideAndDontSave = 61 }
 
 	public class Object
 	{
@@ -18,7 +16,6 @@ namespace UnityEngine
 		public virtual string name { get { return _name; } set { _name = value ?? ""; } }
 		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID() { return _instanceId; }
 		public override int GetHashCode() { return _instanceId; }
 		public override bool Equals(object other) { return other is Object o ? this == o : (other == null && !Alive(this)); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -40,25 +37,14 @@ namespace UnityEngine
 		// ---- Instantiate ----
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original, null, false, null, null); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Instantiate(original, parent, false, null, null); }
-		public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object { return (T)Engine.Instantiate(original, parent, instantiateInWorldSpace, null, null); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Instantiate(original, null, false, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Engine.Instantiate(original, parent, false, position, rotation); }
-		public static Object Instantiate(Object original) { return Engine.Instantiate(original, null, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Engine.Instantiate(original, parent, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Engine.Instantiate(original, parent, instantiateInWorldSpace, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, null, false, position, rotation); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Engine.Instantiate(original, parent, false, position, rotation); }
 
 		// ---- Destroy ----
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (Alive(obj)) Engine.ScheduleDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target) { }
 
 		// ---- Find ----
-		public static T FindObjectOfType<T>() where T : Object { var a = FindObjectsOfType<T>(); return a.Length > 0 ? a[0] : null; }
-		public static T FindObjectOfType<T>(bool includeInactive) where T : Object { var a = FindObjectsOfType<T>(includeInactive); return a.Length > 0 ? a[0] : null; }
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType<T>(false); }
 		public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
 		{
@@ -66,12 +52,5 @@ namespace UnityEngine
 			foreach (var o in Engine.FindAll(typeof(T), includeInactive)) list.Add((T)o);
 			return list.ToArray();
 		}
-		public static Object[] FindObjectsOfType(Type type) { return Engine.FindAll(type, false).ToArray(); }
-		public static Object[] FindObjectsOfType(Type type, bool includeInactive) { return Engine.FindAll(type, includeInactive).ToArray(); }
-		public static Object FindObjectOfType(Type type) { var l = Engine.FindAll(type, false); return l.Count > 0 ? l[0] : null; }
-		public static T[] FindObjectsByType<T>(FindObjectsSortMode sortMode) where T : Object { return FindObjectsOfType<T>(false); }
-		public static T[] FindObjectsByType<T>(FindObjectsInactive findObjectsInactive, FindObjectsSortMode sortMode) where T : Object { return FindObjectsOfType<T>(findObjectsInactive == FindObjectsInactive.Include); }
-		public static T FindFirstObjectByType<T>() where T : Object { return FindObjectOfType<T>(); }
-		public static T FindAnyObjectByType<T>() where T : Object { return FindObjectOfType<T>(); }
 	}
 }

@@ -13,12 +13,6 @@ namespace UnityEngine
 
 		static Vector3 _gravity = new Vector3(0f, -9.81f, 0f);
 
-		public static Vector3 gravity
-		{
-			get { return _gravity; }
-			set { _gravity = value; }
-		}
-
 		// Shapes closer than this count as touching.
 		const float ContactSlop = 0.001f;
 		// Push-out passes per step, so stacked bodies settle.
@@ -175,10 +169,8 @@ namespace UnityEngine
 		{
 			if (rb._hasMoveTarget)
 				rb.transform.position = rb._moveTarget;
-			if (rb._hasRotationTarget)
-				rb.transform.rotation = rb._rotationTarget;
 
-			if (!rb.isKinematic && !rb._sleeping)
+			if (!rb.isKinematic)
 			{
 				Vector3 v = rb.velocity + rb._velocityChange + rb._acceleration * step;
 				if (rb.useGravity)
@@ -191,7 +183,6 @@ namespace UnityEngine
 			}
 
 			rb._hasMoveTarget = false;
-			rb._hasRotationTarget = false;
 			rb._acceleration = Vector3.zero;
 			rb._velocityChange = Vector3.zero;
 		}
@@ -487,11 +478,6 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
 		{
 			return Nearest(Cast(origin, direction, 0f, maxDistance, layerMask, queryTriggerInteraction), out hitInfo);
-		}
-
-		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			return Raycast(ray.origin, ray.direction, out RaycastHit hit, maxDistance, layerMask, queryTriggerInteraction);
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)

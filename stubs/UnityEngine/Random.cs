@@ -26,7 +26,6 @@ namespace UnityEngine
 		static int _seed;
 		[Obsolete("Deprecated. Use InitState() function or Random.state property instead.")]
 		public static int seed { get { return _seed; } set { InitState(value); } }
-		public static State state { get { return _s; } set { _s = value; } }
 
 		static uint Next()
 		{
@@ -44,31 +43,6 @@ namespace UnityEngine
 			if (minInclusive == maxExclusive) return minInclusive;
 			if (maxExclusive > minInclusive) return minInclusive + (int)(Next() % (uint)((long)maxExclusive - minInclusive));
 			return minInclusive - (int)(Next() % (uint)((long)minInclusive - maxExclusive));
-		}
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				float z = Range(-1f, 1f), a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(1f - z * z);
-				return new Vector3(r * Mathf.Cos(a), r * Mathf.Sin(a), z);
-			}
-		}
-		public static Vector3 insideUnitSphere { get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); } }
-		public static Vector2 insideUnitCircle
-		{
-			get { float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value); return new Vector2(r * Mathf.Cos(a), r * Mathf.Sin(a)); }
-		}
-		public static Quaternion rotation
-		{
-			get { var q = new Quaternion(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); return q.normalized; }
-		}
-		public static Quaternion rotationUniform { get { return rotation; } }
-		public static Color ColorHSV() { return ColorHSV(0f, 1f, 0f, 1f, 0f, 1f, 1f, 1f); }
-		public static Color ColorHSV(float hueMin, float hueMax, float saturationMin, float saturationMax, float valueMin, float valueMax, float alphaMin = 1f, float alphaMax = 1f)
-		{
-			var c = Color.HSVToRGB(Range(hueMin, hueMax), Range(saturationMin, saturationMax), Range(valueMin, valueMax));
-			c.a = Range(alphaMin, alphaMax);
-			return c;
 		}
 	}
 }

@@ -6,13 +6,10 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine
 {
-	public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3, Rectangle = 3, Disc = 4 }
+	public enum LightType { Directional = 1, Point = 2 }
 	public enum LightRenderMode { Auto, ForcePixel, ForceVertex }
-	public enum LightShadows { None, Hard, Soft }
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGBAFloat = 20 }
-	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7, RGB565 = 4, ARGBFloat = 11, R8 = 16 }
+	public enum TextureFormat { RGBA32 = 4 }
+	public enum RenderTextureFormat { Default = 7 }
 
 	public class Renderer : Component
 	{
@@ -20,28 +17,19 @@ namespace UnityEngine
 		bool _instanced;
 
 		public bool enabled { get; set; } = true;
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 		public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
 		public bool receiveShadows { get; set; } = true;
-		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
 
 		public Material sharedMaterial
 		{
 			get { return _sharedMaterials.Length > 0 ? _sharedMaterials[0] : null; }
 			set { if (_sharedMaterials.Length == 0) _sharedMaterials = new Material[1]; _sharedMaterials[0] = value; _instanced = false; }
 		}
-		public Material[] sharedMaterials { get { return (Material[])_sharedMaterials.Clone(); } set { _sharedMaterials = value != null ? (Material[])value.Clone() : new Material[0]; _instanced = false; } }
 		/// <summary>As in the engine: the first access gives this renderer its own copies of the shared materials.</summary>
 		public Material material
 		{
 			get { Instance(); return sharedMaterial; }
 			set { sharedMaterial = value; _instanced = true; }
-		}
-		public Material[] materials
-		{
-			get { Instance(); return sharedMaterials; }
-			set { sharedMaterials = value; _instanced = true; }
 		}
 		void Instance()
 		{
@@ -90,17 +78,12 @@ namespace UnityEngine
 	public sealed class LineRenderer : Renderer
 	{
 		Vector3[] _positions = new Vector3[0];
-		public bool useWorldSpace { get; set; } = true;
-		public bool loop { get; set; }
 		public float startWidth { get; set; } = 1f;
 		public float endWidth { get; set; } = 1f;
 		public Color startColor { get; set; } = Color.white;
 		public Color endColor { get; set; } = Color.white;
 		public int positionCount { get { return _positions.Length; } set { Array.Resize(ref _positions, Math.Max(0, value)); } }
 		public void SetPosition(int index, Vector3 position) { _positions[index] = position; }
-		public Vector3 GetPosition(int index) { return _positions[index]; }
-		public void SetPositions(Vector3[] positions) { for (int i = 0; i < positions.Length && i < _positions.Length; i++) _positions[i] = positions[i]; }
-		public int GetPositions(Vector3[] positions) { int n = Math.Min(positions.Length, _positions.Length); Array.Copy(_positions, positions, n); return n; }
 		public void SetVertexCount(int count) { positionCount = count; }
 		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
 		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
@@ -117,20 +100,11 @@ namespace UnityEngine
 		public Mesh() { name = ""; }
 		public Vector3[] vertices { get { return (Vector3[])_vertices.Clone(); } set { _vertices = value != null ? (Vector3[])value.Clone() : new Vector3[0]; } }
 		public int vertexCount { get { return _vertices.Length; } }
-		public Vector3[] normals { get { return (Vector3[])_normals.Clone(); } set { _normals = value != null ? (Vector3[])value.Clone() : new Vector3[0]; } }
 		public int[] triangles { get { return (int[])_triangles.Clone(); } set { _triangles = value != null ? (int[])value.Clone() : new int[0]; } }
 		public Color[] colors { get { return (Color[])_colors.Clone(); } set { _colors = value != null ? (Color[])value.Clone() : new Color[0]; } }
-		public Color32[] colors32
-		{
-			get { var r = new Color32[_colors.Length]; for (int i = 0; i < r.Length; i++) r[i] = _colors[i]; return r; }
-			set { _colors = new Color[value?.Length ?? 0]; for (int i = 0; i < _colors.Length; i++) _colors[i] = value[i]; }
-		}
 		public Vector2[] uv { get { return (Vector2[])_uv.Clone(); } set { _uv = value != null ? (Vector2[])value.Clone() : new Vector2[0]; } }
-		public Vector2[] uv2 { get { return (Vector2[])_uv2.Clone(); } set { _uv2 = value != null ? (Vector2[])value.Clone() : new Vector2[0]; } }
 		public Bounds bounds { get; set; }
-		public int subMeshCount { get { return 1; } set { } }
 
-		public void Clear() { _vertices = new Vector3[0]; _normals = new Vector3[0]; _triangles = new int[0]; _colors = new Color[0]; _uv = new Vector2[0]; _uv2 = new Vector2[0]; bounds = new Bounds(); }
 		public void RecalculateBounds()
 		{
 			if (_vertices.Length == 0) { bounds = new Bounds(); return; }
@@ -138,23 +112,6 @@ namespace UnityEngine
 			foreach (var v in _vertices) b.Encapsulate(v);
 			bounds = b;
 		}
-		public void RecalculateNormals()
-		{
-			var n = new Vector3[_vertices.Length];
-			for (int i = 0; i + 2 < _triangles.Length; i += 3)
-			{
-				int a = _triangles[i], b = _triangles[i + 1], c = _triangles[i + 2];
-				var f = Vector3.Cross(_vertices[b] - _vertices[a], _vertices[c] - _vertices[a]);
-				n[a] += f; n[b] += f; n[c] += f;
-			}
-			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-			_normals = n;
-		}
-		public void SetVertices(List<Vector3> v) { vertices = v.ToArray(); }
-		public void SetTriangles(int[] t, int submesh) { triangles = t; }
-		public void SetColors(List<Color> c) { colors = c.ToArray(); }
-		public void SetUVs(int channel, List<Vector2> u) { if (channel == 0) uv = u.ToArray(); else uv2 = u.ToArray(); }
-		public void MarkDynamic() { }
 		internal override Object CloneAsset()
 		{
 			var m = (Mesh)base.CloneAsset();
@@ -167,8 +124,6 @@ namespace UnityEngine
 	public sealed class Shader : Object
 	{
 		static readonly Dictionary<string, Shader> _byName = new Dictionary<string, Shader>();
-		static readonly Dictionary<string, int> _ids = new Dictionary<string, int>();
-		static readonly List<string> _idNames = new List<string>();
 
 		Shader(string name) { this.name = name; }
 		public bool isSupported { get { return true; } }
@@ -180,12 +135,6 @@ namespace UnityEngine
 			if (!_byName.TryGetValue(name, out var s) || !Alive(s)) _byName[name] = s = new Shader(name);
 			return s;
 		}
-		public static int PropertyToID(string name)
-		{
-			if (!_ids.TryGetValue(name, out var id)) { id = _idNames.Count; _ids[name] = id; _idNames.Add(name); }
-			return id;
-		}
-		internal static string IdToName(int id) { return id >= 0 && id < _idNames.Count ? _idNames[id] : "#" + id; }
 	}
 
 	public class Material : Object
@@ -202,40 +151,18 @@ namespace UnityEngine
 		}
 		public Shader shader { get; set; }
 		public int renderQueue { get; set; } = 2000;
-		public string[] shaderKeywords { get { var a = new string[_keywords.Count]; _keywords.CopyTo(a); return a; } set { _keywords = new HashSet<string>(value ?? new string[0]); } }
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return (Vector2)GetVector("_MainTex_ST_Offset"); } set { SetVector("_MainTex_ST_Offset", value); } }
-		public Vector2 mainTextureScale { get { return _props.ContainsKey("_MainTex_ST_Scale") ? (Vector2)GetVector("_MainTex_ST_Scale") : Vector2.one; } set { SetVector("_MainTex_ST_Scale", value); } }
 
 		T Get<T>(string n, T def) { return _props.TryGetValue(n, out var v) && v is T t ? t : def; }
 		public bool HasProperty(string n) { return _props.ContainsKey(n) || n == "_Color" || n == "_MainTex"; }
-		public bool HasProperty(int id) { return HasProperty(Shader.IdToName(id)); }
 		public void SetColor(string n, Color v) { _props[n] = v; }
-		public void SetColor(int id, Color v) { SetColor(Shader.IdToName(id), v); }
 		public Color GetColor(string n) { return Get(n, n == "_Color" ? Color.white : Color.clear); }
-		public Color GetColor(int id) { return GetColor(Shader.IdToName(id)); }
 		public void SetFloat(string n, float v) { _props[n] = v; }
-		public void SetFloat(int id, float v) { SetFloat(Shader.IdToName(id), v); }
-		public float GetFloat(string n) { return _props.TryGetValue(n, out var v) ? (v is int i ? i : v is float f ? f : 0f) : 0f; }
-		public float GetFloat(int id) { return GetFloat(Shader.IdToName(id)); }
 		public void SetInt(string n, int v) { _props[n] = (float)v; }
-		public void SetInt(int id, int v) { SetInt(Shader.IdToName(id), v); }
-		public int GetInt(string n) { return (int)GetFloat(n); }
-		public int GetInt(int id) { return GetInt(Shader.IdToName(id)); }
-		public void SetVector(string n, Vector4 v) { _props[n] = v; }
-		public void SetVector(int id, Vector4 v) { SetVector(Shader.IdToName(id), v); }
-		public Vector4 GetVector(string n) { return Get(n, Vector4.zero); }
-		public Vector4 GetVector(int id) { return GetVector(Shader.IdToName(id)); }
 		public void SetTexture(string n, Texture v) { _props[n] = v; }
-		public void SetTexture(int id, Texture v) { SetTexture(Shader.IdToName(id), v); }
 		public Texture GetTexture(string n) { return Get<Texture>(n, null); }
-		public Texture GetTexture(int id) { return GetTexture(Shader.IdToName(id)); }
-		public void EnableKeyword(string k) { _keywords.Add(k); }
-		public void DisableKeyword(string k) { _keywords.Remove(k); }
-		public bool IsKeywordEnabled(string k) { return _keywords.Contains(k); }
-		public void CopyPropertiesFromMaterial(Material m) { _props = new Dictionary<string, object>(m._props); _keywords = new HashSet<string>(m._keywords); }
 		internal override Object CloneAsset() { var m = new Material(this); return m; }
 	}
 
@@ -243,9 +170,6 @@ namespace UnityEngine
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode { get; set; }
-		public int anisoLevel { get; set; } = 1;
 	}
 
 	public class Texture2D : Texture
@@ -258,44 +182,19 @@ namespace UnityEngine
 			_pixels = new Color[Math.Max(0, width * height)];
 		}
 		public TextureFormat format { get; private set; }
-		public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); for (int i = 0; i < 16; i++) t._pixels[i] = Color.white; return t; } }
-		public static Texture2D blackTexture { get { var t = new Texture2D(4, 4); for (int i = 0; i < 16; i++) t._pixels[i] = Color.black; return t; } }
-		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) _pixels[y * width + x] = c; }
-		public Color GetPixel(int x, int y) { return _pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
-		public void SetPixels(Color[] colors) { Array.Copy(colors, _pixels, Math.Min(colors.Length, _pixels.Length)); }
-		public Color[] GetPixels() { return (Color[])_pixels.Clone(); }
-		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
 		internal override Object CloneAsset() { var t = (Texture2D)base.CloneAsset(); t._pixels = (Color[])_pixels.Clone(); return t; }
 	}
 
 	public class RenderTexture : Texture
 	{
-		public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { this.width = width; this.height = height; this.depth = depth; this.format = format; }
 		public int depth { get; set; }
 		public RenderTextureFormat format { get; set; }
-		public static RenderTexture active { get; set; }
-		public bool Create() { return true; }
-		public bool IsCreated() { return true; }
-		public void Release() { }
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default)
 		{
 			return new RenderTexture(width, height, depthBuffer, format);
 		}
 		public static void ReleaseTemporary(RenderTexture temp) { }
-	}
-
-	public sealed class Sprite : Object
-	{
-		public Texture2D texture { get; set; }
-		public Rect rect { get; set; }
-		public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); } }
-		public float pixelsPerUnit { get; set; } = 100f;
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
-		{
-			return new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
-		}
 	}
 
 	public sealed class Light : Behaviour
@@ -304,8 +203,6 @@ namespace UnityEngine
 		public Color color { get; set; } = Color.white;
 		public float intensity { get; set; } = 1f;
 		public float range { get; set; } = 10f;
-		public float spotAngle { get; set; } = 30f;
-		public LightShadows shadows { get; set; }
 		public float shadowStrength { get; set; } = 1f;
 		public LightRenderMode renderMode { get; set; }
 		public int cullingMask { get; set; } = -1;
@@ -315,9 +212,7 @@ namespace UnityEngine
 	public static class Graphics
 	{
 		public static void Blit(Texture source, RenderTexture dest) { }
-		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
 		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
-		public static void Blit(Texture source, Material mat) { }
 	}
 
 	/// <summary>Editor gizmos: no-ops.</summary>
@@ -327,23 +222,17 @@ namespace UnityEngine
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawRay(Vector3 from, Vector3 direction) { }
-		public static void DrawRay(Ray r) { }
 		public static void DrawCube(Vector3 center, Vector3 size) { }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawIcon(Vector3 center, string name) { }
 	}
 
 	/// <summary>Immediate-mode GUI: no-ops (nothing is drawn, nothing is clicked).</summary>
 	public static class GUI
 	{
-		public static Color color { get; set; } = Color.white;
 		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount) { return selected; }
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return scrollPosition; }
 		public static void EndScrollView() { }
-		public static void Label(Rect position, string text) { }
-		public static bool Button(Rect position, string text) { return false; }
-		public static void Box(Rect position, string text) { }
 	}
 }

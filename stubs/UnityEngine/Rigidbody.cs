@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		public float mass = 1f;
 		public float drag = 0f;
-		public float angularDrag = 0.05f;
 		public bool useGravity = true;
 		public bool isKinematic = false;
 		public bool detectCollisions = true;
@@ -13,17 +12,12 @@ namespace UnityEngine
 		/// <summary>Kept as set; torques do not change it.</summary>
 		public Vector3 angularVelocity;
 		public RigidbodyConstraints constraints = RigidbodyConstraints.None;
-		public RigidbodyInterpolation interpolation = RigidbodyInterpolation.None;
-		public CollisionDetectionMode collisionDetectionMode = CollisionDetectionMode.Discrete;
 
 		// Accumulated until the next physics step: acceleration and velocity change.
 		internal Vector3 _acceleration;
 		internal Vector3 _velocityChange;
 		internal bool _hasMoveTarget;
 		internal Vector3 _moveTarget;
-		internal bool _hasRotationTarget;
-		internal Quaternion _rotationTarget;
-		internal bool _sleeping;
 
 		public Vector3 position
 		{
@@ -31,21 +25,8 @@ namespace UnityEngine
 			set { transform.position = value; }
 		}
 
-		public Quaternion rotation
-		{
-			get { return transform.rotation; }
-			set { transform.rotation = value; }
-		}
-
-		public bool freezeRotation
-		{
-			get { return (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation; }
-			set { constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation; }
-		}
-
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
-			_sleeping = false;
 			float m = mass > 0f ? mass : 1f;
 			switch (mode)
 			{
@@ -54,11 +35,6 @@ namespace UnityEngine
 				case ForceMode.Impulse: _velocityChange += force / m; break;
 				case ForceMode.VelocityChange: _velocityChange += force; break;
 			}
-		}
-
-		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force)
-		{
-			AddForce(new Vector3(x, y, z), mode);
 		}
 
 		/// <summary>The linear part only: the torque it would give is not simulated.</summary>
@@ -70,7 +46,6 @@ namespace UnityEngine
 		/// <summary>Angular motion is not simulated.</summary>
 		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
 		{
-			_sleeping = false;
 		}
 
 		public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force)
@@ -95,24 +70,6 @@ namespace UnityEngine
 		{
 			_hasMoveTarget = true;
 			_moveTarget = position;
-		}
-
-		public void MoveRotation(Quaternion rot)
-		{
-			_hasRotationTarget = true;
-			_rotationTarget = rot;
-		}
-
-		public void Sleep()
-		{
-			_sleeping = true;
-			velocity = Vector3.zero;
-			angularVelocity = Vector3.zero;
-		}
-
-		public void WakeUp()
-		{
-			_sleeping = false;
 		}
 	}
 }
