@@ -1,16 +1,14 @@
-// Stand-in for UnityEngine's Collider, BoxCollider and SphereCollider: world-space axis-aligned boxes and spheres.
+// Stand-in for UnityEngine's Collider and BoxCollider: world-space axis-aligned boxes.
 using System;
 
 namespace UnityEngine
 {
-	/// <summary>A collider's shape in world space: an axis-aligned box, or a sphere.</summary>
+	/// <summary>A collider's shape in world space: an axis-aligned box.</summary>
 	internal struct PhysicsShape
 	{
-		public bool sphere;
 		public Vector3 min;
 		public Vector3 max;
 		public Vector3 center;
-		public float radius;
 
 		public void Move(Vector3 delta)
 		{
@@ -55,25 +53,6 @@ namespace UnityEngine
 			s.min = c - ext;
 			s.max = c + ext;
 			s.center = c;
-			return s;
-		}
-	}
-
-	public class SphereCollider : Collider
-	{
-		public Vector3 center = Vector3.zero;
-		public float radius = 0.5f;
-
-		internal override PhysicsShape GetShape()
-		{
-			Vector3 scale = transform.lossyScale;
-			float r = Math.Abs(radius) * Math.Max(Math.Abs(scale.x), Math.Max(Math.Abs(scale.y), Math.Abs(scale.z)));
-			PhysicsShape s = new PhysicsShape();
-			s.sphere = true;
-			s.center = transform.TransformPoint(center);
-			s.radius = r;
-			s.min = s.center - new Vector3(r, r, r);
-			s.max = s.center + new Vector3(r, r, r);
 			return s;
 		}
 	}

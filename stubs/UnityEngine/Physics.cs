@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Physics: plain axis-aligned box and sphere physics, stepped by Simulate, with ray, sphere-cast and overlap queries.
+// Stand-in for UnityEngine's Physics: plain axis-aligned box physics, stepped by Simulate, with ray, sphere-cast and overlap queries.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -352,13 +352,6 @@ namespace UnityEngine
 			return p.x > s.min.x && p.x < s.max.x && p.y > s.min.y && p.y < s.max.y && p.z > s.min.z && p.z < s.max.z;
 		}
 
-		static bool ShapeContains(PhysicsShape s, Vector3 p)
-		{
-			if (s.sphere)
-				return (p - s.center).sqrMagnitude < s.radius * s.radius;
-			return BoxContains(s, p);
-		}
-
 		/// <summary>
 		/// Whether a and b touch or overlap (closer than the slop); pen is the overlap depth along normal,
 		/// the direction that moves a out of b. With solids given, a box face of b that another solid
@@ -371,56 +364,6 @@ namespace UnityEngine
 			pen = 0f;
 			normal = Vector3.up;
 			point = a.center;
-
-			if (a.sphere && b.sphere)
-			{
-				Vector3 d = a.center - b.center;
-				float dist = d.magnitude;
-				pen = a.radius + b.radius - dist;
-				if (pen < -ContactSlop)
-					return false;
-				normal = dist > 1e-6f ? d / dist : Vector3.up;
-				point = b.center + normal * b.radius;
-				return true;
-			}
-
-			if (a.sphere || b.sphere)
-			{
-				PhysicsShape sphere = a.sphere ? a : b;
-				PhysicsShape box = a.sphere ? b : a;
-				Vector3 q = ClosestPointOnBox(box, sphere.center);
-				Vector3 d = sphere.center - q;
-				float dist = d.magnitude;
-				Vector3 n;
-				if (dist > 1e-6f)
-				{
-					pen = sphere.radius - dist;
-					n = d / dist;
-					point = q;
-				}
-				else
-				{
-					// Centre inside the box: out through the nearest face.
-					int axis = 0;
-					float sign = 1f;
-					float best = float.MaxValue;
-					for (int i = 0; i < 3; i++)
-					{
-						float toMax = Get(box.max, i) - Get(sphere.center, i);
-						float toMin = Get(sphere.center, i) - Get(box.min, i);
-						if (toMax < best) { best = toMax; axis = i; sign = 1f; }
-						if (toMin < best) { best = toMin; axis = i; sign = -1f; }
-					}
-					pen = sphere.radius + best;
-					n = Axis(axis, sign);
-					point = sphere.center + n * best;
-				}
-				if (pen < -ContactSlop)
-					return false;
-				// n points from the box to the sphere.
-				normal = a.sphere ? n : -n;
-				return true;
-			}
 
 			Vector3 lo = Vector3.Max(a.min, b.min);
 			Vector3 hi = Vector3.Min(a.max, b.max);
@@ -460,7 +403,7 @@ namespace UnityEngine
 			{
 				if (e == a || e == b || (a.body != null && e.body == a.body) || LayersIgnored(a.collider, e.collider))
 					continue;
-				if (ShapeContains(e.shape, probe))
+				if (BoxContains(e.shape, probe))
 					return true;
 			}
 			return false;
@@ -520,8 +463,6 @@ namespace UnityEngine
 
 		static bool SphereTouches(PhysicsShape s, Vector3 c, float r)
 		{
-			if (s.sphere)
-				return (s.center - c).magnitude <= s.radius + r;
 			return (ClosestPointOnBox(s, c) - c).sqrMagnitude <= r * r;
 		}
 
@@ -555,46 +496,25 @@ namespace UnityEngine
 
 				if (radius <= 0f)
 				{
-					if (ShapeContains(s, origin))
+					if (BoxContains(s, origin))
 						continue;
-					if (s.sphere)
-					{
-						if (!RaySphere(origin, dir, s.center, s.radius, out t))
-							continue;
-						point = origin + dir * t;
-						normal = (point - s.center).normalized;
-					}
-					else
-					{
-						if (!RayBox(origin, dir, s.min, s.max, out t, out normal))
-							continue;
-						point = origin + dir * t;
-					}
+					if (!RayBox(origin, dir, s.min, s.max, out t, out normal))
+						continue;
+					point = origin + dir * t;
 				}
 				else
 				{
 					if (SphereTouches(s, origin, radius))
 						continue;
-					if (s.sphere)
-					{
-						if (!RaySphere(origin, dir, s.center, s.radius + radius, out t))
-							continue;
-						Vector3 at = origin + dir * t;
-						normal = (at - s.center).normalized;
-						point = s.center + normal * s.radius;
-					}
-					else
-					{
-						// The box grown by the radius; the hit point is the box's point nearest the sphere.
-						Vector3 grow = new Vector3(radius, radius, radius);
-						if (!RayBox(origin, dir, s.min - grow, s.max + grow, out t, out normal))
-							continue;
-						Vector3 at = origin + dir * t;
-						point = ClosestPointOnBox(s, at);
-						Vector3 d = at - point;
-						if (d.sqrMagnitude > 1e-12f)
-							normal = d.normalized;
-					}
+					// The box grown by the radius; the hit point is the box's point nearest the sphere.
+					Vector3 grow = new Vector3(radius, radius, radius);
+					if (!RayBox(origin, dir, s.min - grow, s.max + grow, out t, out normal))
+						continue;
+					Vector3 at = origin + dir * t;
+					point = ClosestPointOnBox(s, at);
+					Vector3 d = at - point;
+					if (d.sqrMagnitude > 1e-12f)
+						normal = d.normalized;
 				}
 
 				if (t > maxDistance)
@@ -655,21 +575,6 @@ namespace UnityEngine
 			t = Math.Max(tmin, 0f);
 			if (normal == Vector3.zero)
 				normal = -d;
-			return true;
-		}
-
-		static bool RaySphere(Vector3 o, Vector3 d, Vector3 c, float r, out float t)
-		{
-			t = 0f;
-			Vector3 m = o - c;
-			float b = Vector3.Dot(m, d);
-			float cc = Vector3.Dot(m, m) - r * r;
-			if (cc > 0f && b > 0f)
-				return false;
-			float disc = b * b - cc;
-			if (disc < 0f)
-				return false;
-			t = Math.Max(-b - (float)Math.Sqrt(disc), 0f);
 			return true;
 		}
 
