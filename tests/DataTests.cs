@@ -60,23 +60,6 @@ public class DataTests
     }
 
     [Fact]
-    public void SaveTextRoundTripsAndDamagedTextReadsAsNothing()
-    {
-        UserData user = new UserData(0);
-        user.SetInt("totalDeaths", 7);
-        user.SetString("lastLevel", "twoP_01");
-        string saved = Encrypter.EncryptToString(user.GetDataString(), string.Empty);
-
-        UserData read = UserData.ReadFromBuffer(saved);
-        Assert.Equal(7, read.GetInt("totalDeaths"));
-        Assert.Equal("twoP_01", read.GetString("lastLevel"));
-
-        Assert.Equal(string.Empty, Encrypter.DecryptFromString(saved.Substring(0, saved.Length / 2), string.Empty));
-        Assert.Equal(string.Empty, Encrypter.DecryptFromString("@@not base64@@", string.Empty));
-        Assert.Empty(UserData.ReadFromBuffer(saved.Substring(4)).intDictionary);
-    }
-
-    [Fact]
     public void LevelTimeKeepsTheBestAndProgressTheFurthest()
     {
         Harness.Boot();

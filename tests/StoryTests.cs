@@ -208,23 +208,23 @@ public class StoryTests
     }
 
     [Fact]
-    public void SlipperyChallengeTurnsOnSnowAndSlidesTheRobots()
+    public void AllChallengesTurnOnSnowAndOldTimeyFiltersAndSlideTheRobots()
     {
-        StartStory(1, (int)ChallengeMode.Slippery);
-        Harness.Frames(2);
+        StartStory(1, (int)ChallengeMode.All);
+        Harness.Seconds(4.5f);
         var cam = UI_MenuSystem.instance.uiCam;
         Assert.True(cam.GetComponent<CameraFilterPack_3D_Snow>().enabled);
-        Assert.False(cam.GetComponent<CameraFilterPack_TV_Old_Movie>().enabled);
-    }
-
-    [Fact]
-    public void OldTimeyChallengeTurnsOnItsFilter()
-    {
-        StartStory(1, (int)ChallengeMode.OldTimey);
-        Harness.Frames(2);
-        var cam = UI_MenuSystem.instance.uiCam;
         Assert.True(cam.GetComponent<CameraFilterPack_TV_Old_Movie>().enabled);
-        Assert.False(cam.GetComponent<CameraFilterPack_3D_Snow>().enabled);
+
+        // A slippery robot keeps sliding once the key is let go (about 0.07 units on a normal floor).
+        GE_PlayerBase red = Room.players[0];
+        Input.SetKey(KeyCode.W, true);
+        Harness.Seconds(0.2f);
+        Input.SetKey(KeyCode.W, false);
+        Harness.Frames(1);
+        float released = red.z;
+        Harness.Seconds(0.3f);
+        Assert.True(red.z - released > 0.3f);
     }
 
     [Fact]
