@@ -246,6 +246,23 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
+    public void TheListScrollsToKeepTheHighlightedLevelInView()
+    {
+        BootToModeSelect();
+        Step(KeyCode.DownArrow);
+        Step(KeyCode.Return);
+        UIO_LevelSelectButton top = Harness.Screen.GetComponentsInChildren<UIO_LevelSelectButton>().First(b => b.levelIndex == 0);
+        float topY = top.y;
+        Input.SetKey(KeyCode.DownArrow, true);
+        Harness.Seconds(2f);
+        Input.SetKey(KeyCode.DownArrow, false);
+        Harness.Seconds(1f);
+
+        Assert.Equal(DLevel.GetLevelPlaylist("fourP").Count - 1, ((UIO_LevelSelectButton)Highlighted()).levelIndex);
+        Assert.True(top.y > topY + 100f);
+    }
+
+    [Fact]
     public void TheUnlockSequenceOpensEveryLevelAndAWrongStepStartsItAgain()
     {
         BootToModeSelect();
