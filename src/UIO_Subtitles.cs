@@ -217,14 +217,17 @@ public class UIO_Subtitles : MGObjectContainer
         currentSubtitles = null;
     }
 
+    /// <summary>
+    /// Takes the subtitles off screen without ending them, as while the game is paused.
+    /// </summary>
     public void HideSubtitles()
     {
-
+        gameObject.SetActive(false);
     }
 
     public void UnhideSubtitles()
     {
-
+        gameObject.SetActive(true);
     }
 
     #endregion

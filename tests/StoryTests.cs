@@ -107,6 +107,13 @@ public class StoryTests
             string[] shown = Texts(UIO_Subtitles.Instance);
             Assert.Contains("[ IRIS ]", shown);
             Assert.Contains(shown, s => s.EndsWith("(DE)"));
+
+            // pausing takes them off screen and resuming brings them back
+            Harness.Press(KeyCode.Escape);
+            Assert.False(UIO_Subtitles.Instance.gameObject.activeInHierarchy);
+            Harness.Press(KeyCode.Escape);
+            Harness.Seconds(1f);
+            Assert.True(UIO_Subtitles.Instance.gameObject.activeInHierarchy);
         }
         finally
         {
