@@ -115,9 +115,8 @@ public class GE_Engine : MGCoreSystem
 
         Dictionary<int, string> customData = new Dictionary<int, string>();
 
-        // This reads currentGameType before _currentGameType is assigned below, so the tag carries
-        // the game type of the previous session, or the default on the first call.
-        customData.Add(1, instance.currentGameType.ToString());
+        // The tag carries the game type that is starting.
+        customData.Add(1, inMode.ToString());
 
         MGAnalytics.trackEvent("Game", "Start", "Session", customData);
 
@@ -788,6 +787,7 @@ public class GE_Engine : MGCoreSystem
                         UI_Screen_GameOver.instance.gameoverType = GAMEOVER_TYPE.win;
 
                     AppMain.instance.setState(MAINSTATE.menu, typeof(UI_Screen_GameOver));
+                    UserDataManager.SaveUserData(GE_Settings.GetPlayingUsers(currentGameType).ToArray());
                 }
 			}
 		}

@@ -107,7 +107,7 @@ public class UIO_LevelSelectButton : MGUIObject
             if (isNormalLevel)
             {
                 _titleField = createText(inTitle.ToUpper(), DSAssets.FS_H3, MGTextField.hAlign.left, MGTextField.vAlign.center, DSColors.UIDarkerGrey, DSAssets.instance.fontLink.BlenderMedium);
-                _titleField.lx = MGUIScreenBase.leftBorder + MGUIScreenBase.leftPadding + MGUIScreenBase.GetScaled(660);
+                _titleField.lx = MGUIScreenBase.GetScaled(660);
             }
             else
             {
@@ -194,7 +194,7 @@ public class UIO_LevelSelectButton : MGUIObject
             if (isNormalLevel)
             {
                 _titleField = createText(inTitle.ToUpper(), DSAssets.FS_H3, MGTextField.hAlign.left, MGTextField.vAlign.center, DSColors.UIDarkerGrey, DSAssets.instance.fontLink.BlenderMedium);
-                _titleField.lx = MGUIScreenBase.leftBorder + MGUIScreenBase.leftPadding + MGUIScreenBase.GetScaled(660);
+                _titleField.lx = MGUIScreenBase.GetScaled(660);
             }
             else
             {

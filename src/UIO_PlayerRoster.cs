@@ -60,14 +60,21 @@ public class UIO_PlayerRoster:MGObjectContainer
 		}
 		int filled = 0;
 
-		// Every row is set to Joined whatever the active user count; activeUsers and totalPlayers
-		// are not used below.
+		// Each active user gets a Joined row with that user's id; the other rows are Disconnected.
 		for(int i = 0; i < items.Count; i++)
 		{
+			if(i < activeUsers.Count)
+			{
+				SetItemUserId(i, activeUsers[i]);
 				// The gameMode argument is passed on here, not currentGameMode, so the default of
 				// -1 reaches the rows as -1 and they fall to the grey default.
 				items[i].SetState(RosterItemState.Joined, gameMode);
 				filled++;
+			}
+			else
+			{
+				items[i].SetState(RosterItemState.Disconnected, gameMode);
+			}
 		}
 
 		float xPos = 1400f;

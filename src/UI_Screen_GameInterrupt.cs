@@ -116,8 +116,7 @@ public class UI_Screen_GameInterrupt : UI_Screen_DeathSquared_Base
     protected override void handleX(int userId = -1)
     {
         base.handleX(userId);
-        // Everything below runs only when flag is true. In this method flag is never set to true.
-        bool flag = false;
+        bool flag = true;
         if (UI_Screen_GameInterrupt.controllerDisconnected)
         {
             int controllerCount = ReInput.controllers.GetControllerCount(ControllerType.Joystick);

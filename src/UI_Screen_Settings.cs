@@ -176,6 +176,7 @@ public class UI_Screen_Settings : UI_Screen_DeathSquared_Base
         _options.getItemByName(sfxVolLabel).SetCycleIndex(5);
         _options.getItemByName(diaVolLabel).SetCycleIndex(5);
         _options.getItemByName(subsLabel).SetCycleIndex(0);
+        UserDataManager.PrimaryUser.SetInt("subtitles", 0);
     }
 
     public override void Update()

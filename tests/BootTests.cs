@@ -14,7 +14,7 @@ public class BootTests
         Assert.NotNull(GE_Engine.instance.roomCam);
         Assert.Equal(ENGINESTATE.wait, GE_Engine.instance.CurrentState);
         Assert.NotNull(UserDataManager.PrimaryUser);
-        Assert.NotNull(UIO_PlayerRoster.Instance);
+        Assert.Single(UIO_PlayerRoster.Instance.items, i => i.state == RosterItemState.Joined && i.userId == UserDataManager.primaryUserId);
         Assert.IsType<UI_Screen_Startup>(Harness.Screen);
 
         Harness.Seconds(5.5f);

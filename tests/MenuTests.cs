@@ -143,6 +143,7 @@ public class MenuTests : IDisposable
         Step(KeyCode.Return);
         Assert.IsType<UI_Screen_LevelSelect>(Harness.Screen);
         Assert.Equal("vault_four", Harness.Screen.customInputVal);
+        Assert.All(Harness.Screen.GetComponentsInChildren<MGTextField>(), t => Assert.True(t.x >= MGUIScreenBase.leftBorder));
         NoExceptions();
     }
 
@@ -322,6 +323,7 @@ public class MenuTests : IDisposable
         Harness.Frames(2);
         Assert.Equal(5, UserDataManager.PrimaryUser.GetInt("musicVol", 0));
         Assert.Equal(0, Item(UnitySheetsData.Copy.txt_ui_subtitles.GetCopy()).currentCycleIndex);
+        Assert.False(GE_Settings.subtitlesEnabled);
         NoExceptions();
     }
 

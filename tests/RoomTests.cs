@@ -146,6 +146,9 @@ public class RoomTests
         Harness.Press(KeyCode.Return);
         Harness.Seconds(1f);
         Assert.IsType<UI_Screen_Landing>(Harness.Screen);
+
+        Harness.Boot(keepData: true);
+        Assert.True(GE_Settings.getLevelTime(DLevel.GetLevelPlaylist("fourP")[last].prefabName, UserDataManager.primaryUserId) > 0);
     }
 
     [Fact]
@@ -197,7 +200,7 @@ public class RoomTests
     }
 
     [Fact]
-    public void UnpluggingAJoystickInPlayPausesOnTheInterruptScreen()
+    public void UnpluggingAJoystickInPlayPausesOnTheInterruptScreenUntilResumed()
     {
         Harness.Boot();
         ReInput.SetJoystickCount(2);
@@ -206,6 +209,12 @@ public class RoomTests
         Harness.Frames(2);
         Assert.IsType<UI_Screen_GameInterrupt>(Harness.Screen);
         Assert.Equal(0f, MGTime.deltaTime);
+
+        Harness.Press(KeyCode.Return);          // RESUME
+        Assert.IsType<UI_Screen_Gameplay>(Harness.Screen);
+        Vector3 red = Room.players[0].transform.position;
+        Hold(0.5f, KeyCode.D);
+        Assert.True(Room.players[0].transform.position.x > red.x + 0.2f);
     }
 
     [Fact]
