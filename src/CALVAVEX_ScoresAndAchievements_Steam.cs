@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Steam wrapper. No platform can be reached here, so initialising registers the Achievement
-/// sheet's rows and the known leaderboards (unlocks are then kept locally by the base class) and
-/// reports that the connection failed; it never counts as connected.
+/// sheet's rows and the known leaderboards (unlocks are then kept locally by the base class, and
+/// saved as they are made) and reports that the connection failed; it never counts as connected.
 /// </summary>
 public class CALVAVEX_ScoresAndAchievements_Steam : CALVAVEX_ScoresAndAchievements
 {
@@ -24,5 +24,13 @@ public class CALVAVEX_ScoresAndAchievements_Steam : CALVAVEX_ScoresAndAchievemen
 			Debug.Log("CALVAVEX Achievements: Steam - registered " + achievements.Count + " achievements for local unlocks");
 
 		C_ConnectionFailed("Steam is not available");
+	}
+
+	/// <summary>
+	/// The platform keeps an unlock the moment it is made; here the profile that holds it is saved.
+	/// </summary>
+	protected override void L_UnlockAchievement(DAchievement achievement)
+	{
+		UserDataManager.SaveUserData(UserDataManager.primaryUserId);
 	}
 }

@@ -81,7 +81,7 @@ public class DLevel
         if (_deathRooms.TryGetValue(prefabName, out room) && room != null)
             return room;
 
-        room = UIAssets.CreateRoomPrefab(prefabName, playlist == "twoP" ? 2 : 4);
+        room = UIAssets.CreateRoomPrefab(prefabName, playlist == "twoP" ? 2 : 4, voType == eVoType.FINALLEVEL);
         _deathRooms[prefabName] = room;
         return room;
     }

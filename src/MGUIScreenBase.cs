@@ -97,6 +97,11 @@ public class MGUIScreenBase : MGUIObject
     protected Dictionary<string, MGUIInteraction> _interactions = new Dictionary<string, MGUIInteraction>();
 
     /// <summary>
+    /// The handler of the object the mouse was pressed on; a release runs only that one.
+    /// </summary>
+    private MGUIInteraction _pressedInteraction;
+
+    /// <summary>
     /// The system that opened this screen; its UI camera finds what the mouse is over.
     /// </summary>
     internal MGCoreSystem _coreSystem;
@@ -193,13 +198,15 @@ public class MGUIScreenBase : MGUIObject
     }
 
     /// <summary>
-    /// A release at the given screen position runs the handler of the clickable object there.
-    /// Returns whether one ran.
+    /// A release at the given screen position runs the handler of the clickable object there, when
+    /// the press was on that same object. Returns whether one ran.
     /// </summary>
     public virtual bool handleUp(int tID, Vector3 tPosition)
     {
         MGUIInteraction interaction = interactionAt(tPosition);
-        if (interaction == null || interaction.phase != MGUIInteraction.interactionPhase.up || interaction.methodCall == null)
+        MGUIInteraction pressed = _pressedInteraction;
+        _pressedInteraction = null;
+        if (interaction == null || interaction != pressed || interaction.phase != MGUIInteraction.interactionPhase.up || interaction.methodCall == null)
         {
             return false;
         }
@@ -243,6 +250,10 @@ public class MGUIScreenBase : MGUIObject
         {
             _outroTimer += MGTime.deltaTimeUI;
             updateOutro();
+        }
+        else if (_screenState == SCREEN_STATE.open && Input.GetMouseButtonDown(0))
+        {
+            _pressedInteraction = interactionAt(Input.mousePosition);
         }
         else if (_screenState == SCREEN_STATE.open && Input.GetMouseButtonUp(0))
         {

@@ -360,8 +360,9 @@ public class PrefabBuilder
             b.minY = -20f;
             b.explosionRadius = 3f;
             b.explosionForce = 20f;
-            b.playerForceFactor = 1f;
-            b.playerForceDecayRate = 3f;
+            // a blast beside a robot pushes it for about half a second, throwing it off its tile
+            b.playerForceFactor = 20f;
+            b.playerForceDecayRate = 0.1f;
             b.explosionFalloffCurve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f));
             b.warningColor = new Color(1f, 0.1f, 0.1f, 1f);
             b.warningCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(0.6f, 0f), new Keyframe(0.8f, 1f), new Keyframe(0.9f, 0f), new Keyframe(1f, 1f));
@@ -583,9 +584,10 @@ public class PrefabBuilder
     /// A room: its top light, then a grid of floor tiles one unit apart at y 0. With robots (2 or
     /// 4) each colour gets a spawn tile in the front row and its goal circle tile two rows behind,
     /// in its own column. With no robots it is the menu backdrop: a plain floor under the four menu
-    /// robots (placed at x -3, -1, 1 and 3) and the area they roam.
+    /// robots (placed at x -3, -1, 1 and 3) and the area they roam. The final room has, instead of
+    /// its goal circles, a longer floor that leads past a door to the trigger that ends the game.
     /// </summary>
-    public GE_DeathRoom buildRoom(string name, int robots)
+    public GE_DeathRoom buildRoom(string name, int robots, bool finalRoom = false)
     {
         GameObject go = root(name);
         go.layer = LayerMask.NameToLayer("solid");
@@ -605,7 +607,7 @@ public class PrefabBuilder
         int minX = menu ? -5 : -colors.Length;
         int maxX = menu ? 11 : colors.Length;
         int minZ = menu ? -2 : -1;
-        int maxZ = menu ? 5 : 1;
+        int maxZ = menu ? 5 : finalRoom ? 4 : 1;
         for (int x = minX; x <= maxX; x++)
         {
             for (int z = minZ; z <= maxZ; z++)
@@ -614,7 +616,7 @@ public class PrefabBuilder
                 INTERACTION_COLOR color = INTERACTION_COLOR.none;
                 for (int i = 0; i < colors.Length; i++)
                 {
-                    if (x == -colors.Length + 1 + i * 2 && z != 0)
+                    if (x == -colors.Length + 1 + i * 2 && z != 0 && (z < 0 || !finalRoom))
                     {
                         type = z < 0 ? ENUM_FLOORTYPE.spawnPoint : ENUM_FLOORTYPE.goalCircle;
                         color = colors[i];
@@ -623,6 +625,10 @@ public class PrefabBuilder
                 buildTile(go, x, z, type, color);
             }
         }
+        if (finalRoom)
+        {
+            buildFinalExit(go, maxX - minX + 1);
+        }
 
         GE_DeathRoom room = go.AddComponent<GE_DeathRoom>();
         room.camY = 10f;
@@ -630,6 +636,27 @@ public class PrefabBuilder
         room.numRearWallPieces = 3;
         room.numSideWallPieces = 2;
         return room;
+    }
+
+    /// <summary>
+    /// The final room's way out: a door across the floor, tagged "door" so that the final story
+    /// event lifts it out of the way, and past it the trigger that red and blue both reach to end
+    /// the game.
+    /// </summary>
+    private void buildFinalExit(GameObject room, int width)
+    {
+        GameObject door = child(room, "Door", new Vector3(0f, 0f, 2f));
+        door.layer = LayerMask.NameToLayer("solid");
+        model(door, _emptyMesh, material("door", _standardShader));
+        box(door, new Vector3(0f, 1f, 0f), new Vector3(width, 2f, 0.5f), false);
+        GE_TriggeredMover mover = door.AddComponent<GE_TriggeredMover>();
+        mover.triggerTag = "door";
+        mover.useLocal = true;
+        mover.activatedPosition = new Vector3(0f, 3f, 2f);
+
+        GameObject exit = child(room, "FinalLevelTrigger", new Vector3(0f, 0f, 3.5f));
+        box(exit, new Vector3(0f, 1f, 0f), new Vector3(width, 2f, 1f), true);
+        exit.AddComponent<GE_FinalLevelTrigger>();
     }
 
     /// <summary>

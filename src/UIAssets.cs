@@ -147,15 +147,16 @@ public class UIAssets : MonoBehaviour
 
     /// <summary>
     /// The plainest working room, named name: a floor of tiles with one spawn tile and one goal
-    /// circle tile per robot colour (red and blue for 2 robots; red, blue, yellow and green for 4).
-    /// Built once per name and kept out of play; callers instantiate it.
+    /// circle tile per robot colour (red and blue for 2 robots; red, blue, yellow and green for 4);
+    /// the final room has a door and the trigger that ends the game instead. Built once per name
+    /// and kept out of play; callers instantiate it.
     /// </summary>
-    public static GE_DeathRoom CreateRoomPrefab(string name, int robots)
+    public static GE_DeathRoom CreateRoomPrefab(string name, int robots, bool finalRoom)
     {
         GE_DeathRoom room;
         if (!instance._rooms.TryGetValue(name, out room) || room == null)
         {
-            room = instance._builder.buildRoom(name, robots);
+            room = instance._builder.buildRoom(name, robots, finalRoom);
             instance._rooms[name] = room;
         }
         return room;

@@ -47,6 +47,20 @@ public class AchievementTests
     }
 
     [Fact]
+    public void TheCreditsAchievementIsKeptAfterARestart()
+    {
+        Harness.Boot();
+        Harness.Seconds(6f);
+        AppMain.instance.setState(MAINSTATE.menu, typeof(UI_Screen_EndCredits), "good");   // as the story's end opens them
+        Harness.Seconds(11f);
+        Harness.Press(KeyCode.Escape);
+        Assert.IsType<UI_Screen_ModeSelect>(Harness.Screen);
+
+        Harness.Boot(keepData: true);
+        Assert.True(CALVAVEX_ScoresAndAchievements.IsAchievementUnlocked(Sheet.viewcredits));
+    }
+
+    [Fact]
     public void DeathCountsUnlockAtTheirThresholds()
     {
         Harness.Boot();

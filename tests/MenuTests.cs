@@ -110,6 +110,7 @@ public class MenuTests : IDisposable
             confirm();
             Harness.Seconds(0.5f);
             Assert.IsType<UI_Screen_ModeSelect>(Harness.Screen);
+            Assert.False(Application.quitRequested);    // the click's release is not a click on QUIT
         }
 
         Harness.Boot();

@@ -171,17 +171,24 @@ public class StoryTests
     }
 
     [Fact]
-    public void FinalDoorEndsInTheGoodCreditsWhichReturnToModeSelect()
+    public void FinalDoorOpensToTheExitThatEndsInTheGoodCreditsWhichReturnToModeSelect()
     {
         StartStory(6);
         Harness.Press(KeyCode.Return);
-        Harness.Seconds(40f);
+        Input.SetKey(KeyCode.W, true);          // red and blue head for the exit
+        Input.SetKey(KeyCode.UpArrow, true);
+        Harness.Seconds(10f);
+        Assert.True(Room.players[0].z < 1.8f && Room.players[1].z < 1.8f);   // the door holds them back
+        Assert.False(Room.tagIsTriggered("endOfGame"));
+
+        Harness.Seconds(30f);
+        Input.SetKey(KeyCode.W, false);
+        Input.SetKey(KeyCode.UpArrow, false);
         Assert.Equal("finalDoor", Room.currentlyActiveStoryEvent);
         Assert.True(Room.tagIsTriggered("door"));
-        Assert.True(Logged("Voice: finalStoryVO_02"));
+        Assert.True(Room.tagIsTriggered("endOfGame"));
+        Assert.True(Logged("Voice: finalStoryVO_03"));  // the goodbye
 
-        // what GE_FinalLevelTrigger does once both robots have reached it
-        Room.triggerByTag("endOfGame");
         Harness.Seconds(25f);
         Assert.IsType<UI_Screen_EndCredits>(Harness.Screen);
         Assert.Equal("good", Harness.Screen.customInputVal);
@@ -235,10 +242,19 @@ public class StoryTests
     }
 
     [Fact]
-    public void RainingBombsFallOnTheRobots()
+    public void RainingBombsFallOnTheRobotsAndABlastThrowsOneOffTheFloor()
     {
         StartStory(1, (int)ChallengeMode.RainingBombs);
-        Harness.Seconds(12f);
+        Harness.Seconds(4.5f);
+        GE_PlayerBase red = Room.players[0];    // at the floor's edge
+        Transform bomb = UnityEngine.Object.Instantiate(UIAssets.LevelObjectPrefabs.bomb, Room.transform);
+        bomb.position = red.transform.position + new Vector3(0.7f, 0f, 0f);
+        Harness.Frames(1);
+        bomb.GetComponent<GE_Bomb>().Explode();
+        Harness.Seconds(2.5f);
+        Assert.True(red.isDead);
+
+        Harness.Seconds(8f);
         Assert.NotEmpty(Room.GetComponentsInChildren<GE_Bomb>());
     }
 
