@@ -91,20 +91,21 @@ public class CALVAVEX_ScoresAndAchievements : MonoBehaviour
 
     public static void UnlockAchievement(DAchievement achievement)
     {
-        // Returns early only when disconnected and logging is at Log level or higher; otherwise it
-        // proceeds even while offline.
+        // Offline the unlock is only kept locally; the platform call below needs the connection.
         if (!IsConnected() && CALVAVEXWrappersCore.LogLevel >= TSMGLogLevel.Log)
-            return;
+            Debug.Log("CALVAVEX Achievements: Unlock Achievement - No Connection");
         // IndexOf uses reference equality, since DAchievement does not override Equals.
         int index = achievements.IndexOf(achievement);
         if (index != -1)
         {
 			UnityEngine.Debug.LogError("CALVAVEX UnlockAchievement: TryUnlockAchievement "+achievement.id+achievements[index].isUnlocked);
 			UnityEngine.Debug.LogError("CALVAVEX Achievements: Unlock Achievement " + achievements[index].id);
-            // Local unlock is recorded before the platform call, so it persists even if the
-            // platform call fails.
+            // Local unlock is recorded and saved before the platform call, so it persists even if
+            // the platform call fails or there is no connection.
             achievements[index].Unlock();
-            Instance.L_UnlockAchievement(achievements[index]);
+            UserDataManager.SaveUserData(UserDataManager.primaryUserId);
+            if (IsConnected())
+                Instance.L_UnlockAchievement(achievements[index]);
         }
         else if (CALVAVEXWrappersCore.LogLevel >= TSMGLogLevel.Warning)
             Debug.Log("CALVAVEX Achievements: Unlock Achievement Warning - No achievement defined: " + achievement);

@@ -25,12 +25,4 @@ public class CALVAVEX_ScoresAndAchievements_Steam : CALVAVEX_ScoresAndAchievemen
 
 		C_ConnectionFailed("Steam is not available");
 	}
-
-	/// <summary>
-	/// The platform keeps an unlock the moment it is made; here the profile that holds it is saved.
-	/// </summary>
-	protected override void L_UnlockAchievement(DAchievement achievement)
-	{
-		UserDataManager.SaveUserData(UserDataManager.primaryUserId);
-	}
 }

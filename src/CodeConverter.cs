@@ -391,7 +391,9 @@ public class CodeConverter
                 if(i > 0)
                     line += ", ";
 
-                line += inClass.getStringFromDataType( d.dataType );
+                string t = inClass.getStringFromDataType( d.dataType );
+                // A custom parameter type uses its stored name, as the return type does.
+                line += (t == "UNKNOWN_TYPE") ? d.customDataTypeName : t;
                 
                 line += " " + d.variableName;
                 i++;

@@ -152,7 +152,7 @@ public class Colorblind : MonoBehaviour {
     /// </summary>
     private static void DestroyMaterial(ref Material material) {
         if (material != null)
-            Destroy(material);
+            DestroyImmediate(material);
 
         material = null;
     }

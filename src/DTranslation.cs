@@ -48,9 +48,6 @@ public class DTranslation {
 		}
 	}
 
-	/// <summary>
-	/// Portuguese has no case here and falls to English, even though PT is a supported language.
-	/// </summary>
 	public static Language GetSystemLanguage() {
 		switch (Application.systemLanguage) {
 			case (SystemLanguage.English):
@@ -63,6 +60,8 @@ public class DTranslation {
 				return Language.FR;
 			case (SystemLanguage.Russian):
 				return Language.RU;
+			case (SystemLanguage.Portuguese):
+				return Language.PT;
 			case (SystemLanguage.Japanese):
 				return Language.JA;
 			case (SystemLanguage.ChineseSimplified):

@@ -145,18 +145,18 @@ public class UserData
 
     /// <summary>
     /// Format is userId:platformId:strings:ints:floats, with pairs joined by ';' and each key and
-    /// value joined by '='. Any ':' ';' or '=' inside a key, value or platformId breaks
-    /// ReadFromBuffer. Floats use the current culture's formatting.
+    /// value joined by '='. Keys, string values and the platformId are escaped, so a ':' ';' or '='
+    /// inside them reads back. Floats use the current culture's formatting.
     /// </summary>
     public string GetDataString()
     {
-        string strings = string.Join(";", stringDictionary.Select(x => x.Key + "=" + x.Value).ToArray());
-        string ints = string.Join(";", intDictionary.Select(x => x.Key + "=" + x.Value).ToArray());
-        string floats = string.Join(";", floatDictionary.Select(x => x.Key + "=" + x.Value).ToArray());
+        string strings = string.Join(";", stringDictionary.Select(x => Uri.EscapeDataString(x.Key) + "=" + Uri.EscapeDataString(x.Value)).ToArray());
+        string ints = string.Join(";", intDictionary.Select(x => Uri.EscapeDataString(x.Key) + "=" + x.Value).ToArray());
+        string floats = string.Join(";", floatDictionary.Select(x => Uri.EscapeDataString(x.Key) + "=" + x.Value).ToArray());
 
         var fullString = string.Join(":",
             userId.ToString(),
-            platformId,
+            Uri.EscapeDataString(platformId),
             strings,
             ints,
             floats
@@ -175,8 +175,7 @@ public class UserData
 
     public static UserData ReadFromBuffer(string data)
     {
-        // Called on PlayerPrefs data too, although SaveToPlayerPrefs stores the unencrypted
-        // GetDataString output.
+        // Called on PlayerPrefs data too, which SaveToPlayerPrefs stores encrypted as well.
         data = Encrypter.DecryptFromString(data, string.Empty);
 
         Dictionary<string, string> strings = new Dictionary<string, string>();
@@ -193,7 +192,7 @@ public class UserData
         }
 
         string userIdString = fullString[0];
-        string platformId = fullString[1];
+        string platformId = Uri.UnescapeDataString(fullString[1]);
         string strs = fullString[2];
         string intStr = fullString[3];
         string floatStr = fullString[4];
@@ -205,9 +204,8 @@ public class UserData
             if (stringPairs[i].Length > 0)
             {
                 string[] pair = stringPairs[i].Split('=');
-                // Only the first two parts are used, so a value containing '=' is cut short. A
-                // duplicate key throws.
-                strings.Add(pair[0], pair[1]);
+                // Keys and values are escaped, so each pair splits in two. A duplicate key throws.
+                strings.Add(Uri.UnescapeDataString(pair[0]), Uri.UnescapeDataString(pair[1]));
             }
         }
 
@@ -218,7 +216,7 @@ public class UserData
             if (intPairs[i].Length > 0)
             {
                 string[] pair = intPairs[i].Split('=');
-                ints.Add(pair[0], int.Parse(pair[1]) );
+                ints.Add(Uri.UnescapeDataString(pair[0]), int.Parse(pair[1]) );
             }
         }
 
@@ -229,7 +227,7 @@ public class UserData
             if (floatPairs[i].Length > 0)
             {
                 string[] pair = floatPairs[i].Split('=');
-                floats.Add(pair[0], float.Parse(pair[1]) );
+                floats.Add(Uri.UnescapeDataString(pair[0]), float.Parse(pair[1]) );
             }
         }
 
@@ -290,7 +288,7 @@ public class UserData
     // Serialize and save to PlayerPrefs
     public void SaveToPlayerPrefs()
     {
-        string data = GetDataString();
+        string data = Encrypter.EncryptToString(GetDataString(), string.Empty);
 
         var userIds = GetUserIdsInPlayerPrefs();
 

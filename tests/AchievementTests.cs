@@ -87,8 +87,10 @@ public class AchievementTests
         CALVAVEX_ScoresAndAchievements.ShowLeaderboard("any", LeaderboardScope.Global);
         Assert.False(CALVAVEX_ScoresAndAchievements.IsConnected());
 
-        // the retried connection registers the sheet again, so unlocks still count
+        // the retried connection registers the sheet again, so unlocks still count, at any log level
+        CALVAVEXWrappersCore.LogLevel = TSMGLogLevel.Log;
         CALVAVEX_ScoresAndAchievements.UnlockAchievement(Sheet.viewcredits);
+        CALVAVEXWrappersCore.LogLevel = TSMGLogLevel.ErrorsAndInitialisation;
         Assert.True(CALVAVEX_ScoresAndAchievements.IsAchievementUnlocked(Sheet.viewcredits));
         Harness.Seconds(5.5f);
         Assert.IsType<UI_Screen_Landing>(Harness.Screen);

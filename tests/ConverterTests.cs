@@ -14,11 +14,11 @@ public class ConverterTests
         File.WriteAllText(Path.Combine(dir, "objc", "game", "CGO_Player.h"),
             "@interface CGO_Player : SpriteObject2D {\n    int lives;\n@public\n    NSString *playerName;\n}\n" +
             "@property (nonatomic, retain) NSMutableArray *items;\n- (void)jumpWithHeight:(float)height times:(int)count;\n" +
-            "+ (CGO_Player *)playerNamed:(NSString *)name;\n- (void)neverWritten;\n@end\n");
+            "+ (CGO_Player *)playerNamed:(NSString *)name;\n- (void)follow:(CGO_Player *)other;\n- (void)neverWritten;\n@end\n");
         File.WriteAllText(Path.Combine(dir, "objc", "game", "CGO_Player.m"),
             "@implementation CGO_Player\n- (id)init\n{\n    lives = 3;\n    return self;\n}\n" +
             "- (void)jumpWithHeight:(float)height times:(int)count {\n    if (count > 0) {\n        NSLog(@\"jump\");\n    }\n}\n" +
-            "+ (CGO_Player *)playerNamed:(NSString *)name { return nil; }\n@end\n");
+            "+ (CGO_Player *)playerNamed:(NSString *)name { return nil; }\n- (void)follow:(CGO_Player *)other { }\n@end\n");
         File.WriteAllText(Path.Combine(dir, "objc", "game", "sub", "Helper.h"), "@interface Helper : NSObject\n{\n    BOOL on;\n}\n- (BOOL)isOn;\n@end\n");
         File.WriteAllText(Path.Combine(dir, "objc", "game", "sub", "Helper.m"), "@implementation Helper\n- (BOOL)isOn\n{\n    return on;\n}\n@end\n");
         File.WriteAllText(Path.Combine(dir, "objc", "ui", "Lonely.h"), "@interface Lonely : NSObject\n- (void)x;\n@end\n");
@@ -44,6 +44,7 @@ public class ConverterTests
         Assert.Contains("Debug.Log(\"jump\");\n    }\n", player);
         Assert.Contains("public static GE_Player playerNamed(string name)", player);
         Assert.Contains("return null;", player);
+        Assert.Contains("public void follow(GE_Player other)", player);
         Assert.Matches(@"/\*\s*public void neverWritten\(\)[^*]*\*/", player);
 
         string helper = File.ReadAllText(Path.Combine(dir, "convertedCS", "game", "sub", "Helper.cs"));

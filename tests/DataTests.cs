@@ -34,12 +34,18 @@ public class DataTests
         Harness.Press(KeyCode.Escape);
         // a room's win stores the time and saves
         GE_Settings.setLevelTime(UnitySheetsData.Level["twoP_01"], 42, GAMETYPE.twoP);
+        UserDataManager.SetString(UserDataManager.primaryUserId, "note", "a:b;c=d");
         UserDataManager.SaveUserData(UserDataManager.primaryUserId);
+        UserDataManager.PrimaryUser.SaveToPlayerPrefs();
 
         Harness.Boot(keepData: true);
 
         Assert.True(GE_Settings.subtitlesEnabled);
         Assert.Equal(42, GE_Settings.getLevelTime("twoP_01", UserDataManager.primaryUserId));
+        Assert.Equal("a:b;c=d", UserDataManager.GetString(UserDataManager.primaryUserId, "note"));
+        UserData fromPrefs = UserData.LoadFromPlayerPrefs(UserDataManager.primaryUserId);
+        Assert.Equal(UserDataManager.primaryUserId, fromPrefs.userId);
+        Assert.Equal("a:b;c=d", fromPrefs.GetString("note"));
     }
 
     [Fact]
