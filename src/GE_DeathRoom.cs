@@ -326,12 +326,6 @@ public class GE_DeathRoom : MGObjectContainer
 
             // now we'll create a list of BASE blocks so we can use the node system for enemy pathing
             Vector3 worldPos = fsArray[i].transform.position;
-            // Only the parent offset is added, not the full hierarchy, so tiles nested more than
-            // one level deep get keys that getWorldBlockAt may not reproduce.
-            if (fsArray[i].transform.parent != null)
-            {
-                worldPos = worldPos + fsArray[i].transform.parent.position;
-            }
             string fsKey = worldPos.x.ToString("0.0") + "," + worldPos.y.ToString("0.0") + "," + worldPos.z.ToString("0.0");
             // If two tiles share a key, the first one stays in the lookup and the later one is
             // only warned about. Both remain in _floorTiles.

@@ -53,6 +53,7 @@ public class GE_FinalLevelTrigger : MonoBehaviour
 		if( _redContact && _blueContact )
 		{
 			GE_Engine.instance.currentRoom.triggerByTag("endOfGame", false ); 
+			enabled = false;
 		}
 	}
 }

@@ -179,8 +179,8 @@ public class GE_PlayerEye : MonoBehaviour {
 			// half-closed mood is not overshot.
 			if (_unblinkBuffer > 0) {
 				_unblinkBuffer --;
-				_topLidClosePCurrent = Mathf.Clamp(_topLidClosePCurrent - _blinkSpeed, 0f, _topLidClosePTarget);
-				_bottomLidClosePCurrent = Mathf.Clamp(_bottomLidClosePCurrent - _blinkSpeed, 0f, _bottomLidClosePTarget);
+				_topLidClosePCurrent = Mathf.Clamp(_topLidClosePCurrent - _blinkSpeed, _topLidClosePTarget, 1f);
+				_bottomLidClosePCurrent = Mathf.Clamp(_bottomLidClosePCurrent - _blinkSpeed, _bottomLidClosePTarget, 1f);
 			}
 			
 			// Move the top lid a capped step toward its target; the 0.9 factor eases it, e.g. gap

@@ -204,7 +204,7 @@ public class GE_Settings
 
                     UserDataManager.SetInt(userId, "levelChallengeScore", getChallengeScore(userId) + score, ValueSetMode.Overwrite);
                 }
-                else
+                else if (!getHasCompletedLevelWithChallenge(level.prefabName, userId, ChallengeMode.All))
                 {
                     UserDataManager.SetInt(userId, "levelChallengeScore", getChallengeScore(userId) + 1, ValueSetMode.Overwrite);
                 }

@@ -198,8 +198,10 @@ public class GE_TriggeredMover : GE_BaseLevelObject
 		{
 			_movementTimer = Mathf.Clamp(_movementTimer - MGTime.deltaTime, 0.0f, movementDuration);
 
+			// Runs once per release: stops the start sound and plays the stop sound.
 			if(_wasActivatedOnce)
 			{
+				_wasActivatedOnce = false;
 				// Guards against an empty file list before indexing [0].
 				if(UnitySheetsData.Sound.hydraulicOn.files.Length > 0)
 				{
@@ -256,9 +258,8 @@ public class GE_TriggeredMover : GE_BaseLevelObject
 			}
 		}
 		
-		// movementDuration of zero makes this a division by zero; the sound blocks above are
-		// skipped in that case.
-		float t = _movementTimer / movementDuration;
+		// A movementDuration of zero moves at once; the sound blocks above are skipped in that case.
+		float t = movementDuration > 0.0f ? _movementTimer / movementDuration : (_activated ? 1.0f : 0.0f);
 		
 		if (useCurve)
 		{

@@ -218,6 +218,32 @@ public class RoomTests
     }
 
     [Fact]
+    public void ARoomOffTheOriginFindsItsFloorTilesByWorldPosition()
+    {
+        Harness.Boot();
+        Prefab("twoP_02").transform.localPosition = new Vector3(10f, 0f, 0f);
+        Play(GAMETYPE.twoP, 1);
+        GE_FloorSquare tile = Room.transform.Find("Tile_0_0").GetComponent<GE_FloorSquare>();
+        Assert.Same(tile, Room.getWorldBlockAt(10f, 0f, 0f));
+    }
+
+    [Fact]
+    public void ABoredRobotsLidsStayHalfClosedThroughItsBlinks()
+    {
+        Harness.Boot();
+        Play(GAMETYPE.twoP, 1);
+        Harness.Seconds(11f);                   // idle for ten seconds: bored, the top lids 0.7 closed
+        Transform lid = Room.players[0].eyes[0].topLid.transform;
+        float lowest = 1f;
+        for (int i = 0; i < 360; i++)           // a blink every 2 to 5 seconds
+        {
+            Harness.Frames(1);
+            lowest = Mathf.Min(lowest, lid.localScale.y);
+        }
+        Assert.True(lowest > 0.65f, "lowest " + lowest);
+    }
+
+    [Fact]
     public void SpikesAndRaysKillOnlyOtherColoursAndHoloCubesBlockOnlyOtherColours()
     {
         Harness.Boot();
@@ -303,6 +329,37 @@ public class RoomTests
         Harness.Seconds(1.5f);
         Assert.Equal(2f, Room.GetComponentInChildren<GE_TriggeredMover>().transform.position.y, 2);
         Assert.True(Room.players[2].y < -0.5f);
+    }
+
+    [Fact]
+    public void MoversSoundOnceEachWayAndAnInstantMoverJumpsToItsTarget()
+    {
+        Harness.Boot();
+        GE_DeathRoom prefab = Prefab("fourP_01");
+        GE_TriggeredMover[] movers = new GE_TriggeredMover[3];
+        for (int i = 0; i < 3; i++)
+        {
+            movers[i] = Add<GE_TriggeredMover>(prefab, new Vector3(i * 2f, 0f, 3f), INTERACTION_COLOR.red);
+            movers[i].triggerTag = "m" + i;
+            movers[i].activatedPosition = new Vector3(i * 2f, 2f, 3f);
+        }
+        movers[2].movementDuration = 0f;
+        Play(GAMETYPE.fourP, 0);
+        Room.triggerByTag("m1");                // one red mover is let go, then another moves
+        Harness.Seconds(1f);
+
+        int sounds = 0;
+        System.Action<string> count = line => { if (line.Contains("hydraulic")) sounds++; };
+        Debug.logged += count;
+        for (int i = 0; i < 60; i++)
+        {
+            Room.triggerByTag("m0");
+            Room.triggerByTag("m2");
+            Harness.Frames(1);
+        }
+        Debug.logged -= count;
+        Assert.InRange(sounds, 1, 2);           // the start sound, after the stop sound is stopped
+        Assert.Equal(2f, Room.GetComponentsInChildren<GE_TriggeredMover>()[2].transform.position.y, 2);
     }
 
     [Fact]

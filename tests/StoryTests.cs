@@ -174,6 +174,11 @@ public class StoryTests
     public void FinalDoorOpensToTheExitThatEndsInTheGoodCreditsWhichReturnToModeSelect()
     {
         StartStory(6);
+        GameObject lift = new GameObject("Lift");  // a level object on the end-of-game tag
+        lift.transform.SetParent(DLevel.GetLevelPlaylist("twoP")[6].GetDeathRoom().transform, false);
+        GE_TriggeredMover mover = lift.AddComponent<GE_TriggeredMover>();
+        mover.triggerTag = "endOfGame";
+        mover.activatedPosition = new Vector3(0f, 5f, 0f);
         Harness.Press(KeyCode.Return);
         Input.SetKey(KeyCode.W, true);          // red and blue head for the exit
         Input.SetKey(KeyCode.UpArrow, true);
@@ -187,6 +192,7 @@ public class StoryTests
         Assert.Equal("finalDoor", Room.currentlyActiveStoryEvent);
         Assert.True(Room.tagIsTriggered("door"));
         Assert.True(Room.tagIsTriggered("endOfGame"));
+        Assert.Equal(0f, Room.GetComponentsInChildren<GE_TriggeredMover>().Single(m => m.name == "Lift").transform.position.y, 2);  // fired once, not held
         Assert.True(Logged("Voice: finalStoryVO_03"));  // the goodbye
 
         Harness.Seconds(25f);
@@ -267,6 +273,8 @@ public class StoryTests
         Harness.Seconds(3f);
         Assert.IsType<UI_Screen_LabReport>(Harness.Screen);
         Assert.Equal(3, GE_Settings.getChallengeScore(UserDataManager.primaryUserId));
+        GE_Settings.setHasCompletedWithChallenge(DLevel.GetLevelPlaylist("twoP")[1], GAMETYPE.twoP, ChallengeMode.Slippery);
+        Assert.Equal(3, GE_Settings.getChallengeScore(UserDataManager.primaryUserId));  // All counted it
 
         AppMain.instance.setState(MAINSTATE.menu, typeof(UI_Screen_LevelSelect), "twoP");
         Harness.Seconds(1f);
