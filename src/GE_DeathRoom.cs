@@ -826,9 +826,9 @@ public class GE_DeathRoom : MGObjectContainer
                     }
                 }
 
-                // The reset timer starts only once the count goes past 25, which happens after the
-                // final spawn pass.
-                if (_megaSpawnNum > 25)
+                // The reset timer starts once the count reaches 25, which happens after the final
+                // spawn pass.
+                if (_megaSpawnNum >= 25)
                 {
                     megaSpawnWaitTime += MGTime.deltaTime;
 

@@ -192,7 +192,6 @@ public class GE_Engine : MGCoreSystem
     public void OnCutsceneFinished()
     {
         UI_MenuSystem.instance.openUIScreen<UI_Screen_Gameplay>(string.Empty);
-        MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.newLevel);
         createRoom(false);
         roomCam.linkedCamera.transparencySortMode = TransparencySortMode.Orthographic;
         SetState(ENGINESTATE.gameplay);

@@ -81,7 +81,7 @@ public class GE_HoloCube : GE_BaseLevelObject
 			{
 				MGMeshUtil.setMeshColor(o, _holoColor * 0.5f, false, false);
 				_sides.Add(o);
-				_rotations.Add(o.transform.rotation);
+				_rotations.Add(o.transform.localRotation);
 			}
 		}
 		

@@ -1265,8 +1265,8 @@ public class GE_PlayerBase : GE_BaseLevelObject
                     _tFlip = true;
                     rb.AddTorque(new Vector3(0f, 10f * _tDir, 0f));
                     _triangleUsed = true;
+                    _acted = true;
                 }
-                _acted = true;
 
                 // Dancing
                 if (_rewiredPlayer.GetButton("dpadLeft") && _controlAwake)
@@ -1534,6 +1534,7 @@ public class GE_PlayerBase : GE_BaseLevelObject
         }
         else
         {
+            _hoverHeightBase = 0.5f;
             carryTimer = 0f;
         }
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 public class GE_RoomNumber : MonoBehaviour 
@@ -30,7 +31,8 @@ public class GE_RoomNumber : MonoBehaviour
 	    if(transform.childCount > 0)
 	    {
 	    	// Runs in the editor and destroys every child except the two assigned digits.
-	    	foreach(Transform child in transform)
+	    	// Over a copy of the child list, as each destroy shifts the later children down.
+	    	foreach(Transform child in transform.Cast<Transform>().ToArray())
 	    	{
 	    		if(child != digitA && child != digitB)
 	    		{

@@ -367,12 +367,12 @@ public class GE_Settings
             int perfectStreak = UserDataManager.GetInt(userId, "perfectLevelStreak", 0);
 
             // Make sure level isn't already added (ie player replaying same level)
-            if (!perfectStreakLevels.Contains(levelName) || perfectStreak == 0)
+            if (!(";" + perfectStreakLevels).Contains(";" + levelName + ";") || perfectStreak == 0)
             {
                 perfectStreak++;
 
                 // The stored string only grows until ResetPerfectLevelStreakForUser clears it.
-                UserDataManager.SetString(userId, "perfectStreakLevels", perfectStreakLevels + levelName);
+                UserDataManager.SetString(userId, "perfectStreakLevels", perfectStreakLevels + levelName + ";");
                 UserDataManager.SetInt(userId, "perfectLevelStreak", perfectStreak, ValueSetMode.Overwrite);
 
                 // Unlock achievements

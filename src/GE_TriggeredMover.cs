@@ -56,11 +56,11 @@ public class GE_TriggeredMover : GE_BaseLevelObject
 		
 		if (useLocal)
 		{
-			// In local mode the gizmo treats activatedPosition as an offset from the current
-			// position, while Update uses it as a target local position.
-			Gizmos.DrawLine(transform.position, transform.position + activatedPosition);
+			// In local mode activatedPosition is a target local position, as Update uses it.
+			Vector3 target = transform.parent != null ? transform.parent.TransformPoint(activatedPosition) : activatedPosition;
+			Gizmos.DrawLine(transform.position, target);
 			
-			Gizmos.matrix = Matrix4x4.TRS(transform.position + activatedPosition, Quaternion.Euler(activatedRotation), Vector3.one);
+			Gizmos.matrix = Matrix4x4.TRS(target, Quaternion.Euler(activatedRotation), Vector3.one);
 		}
 		else
 		{
@@ -155,7 +155,7 @@ public class GE_TriggeredMover : GE_BaseLevelObject
 						_isSoundOffPlaying_red = false;
 						// Pitch scales inversely with duration, with ±5% jitter: a 0.5s move plays
 						// at about 2x pitch.
-						MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.hydraulicOn, -1, (0.95f + Random.value * 0.1f) / movementDuration);
+						_hOn_red = MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.hydraulicOn, -1, (0.95f + Random.value * 0.1f) / movementDuration);
 						_isSoundOnPlaying_red = true;
 					}
 				}
@@ -166,7 +166,7 @@ public class GE_TriggeredMover : GE_BaseLevelObject
 						if(interactionColor == INTERACTION_COLOR.blue && _hOff_blue != null)
 							MGSoundManager.instance.stopSound(_hOff_blue);
 						_isSoundOffPlaying_blue = false;
-						MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.hydraulicOn, -1, (0.95f + Random.value * 0.1f) / movementDuration);
+						_hOn_blue = MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.hydraulicOn, -1, (0.95f + Random.value * 0.1f) / movementDuration);
 						_isSoundOnPlaying_blue = true;
 					}
 				}
@@ -177,7 +177,7 @@ public class GE_TriggeredMover : GE_BaseLevelObject
 						if(interactionColor == INTERACTION_COLOR.yellow && _hOff_yellow != null)
 							MGSoundManager.instance.stopSound(_hOff_yellow);
 						_isSoundOffPlaying_yellow = false;
-						MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.hydraulicOn, -1, (0.95f + Random.value * 0.1f) / movementDuration);
+						_hOn_yellow = MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.hydraulicOn, -1, (0.95f + Random.value * 0.1f) / movementDuration);
 						_isSoundOnPlaying_yellow = true;
 					}
 				}
@@ -188,7 +188,7 @@ public class GE_TriggeredMover : GE_BaseLevelObject
 						if(interactionColor == INTERACTION_COLOR.green && _hOff_green != null)
 							MGSoundManager.instance.stopSound(_hOff_green);
 						_isSoundOffPlaying_green = false;
-						MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.hydraulicOn, -1, (0.95f + Random.value * 0.1f) / movementDuration);
+						_hOn_green = MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.hydraulicOn, -1, (0.95f + Random.value * 0.1f) / movementDuration);
 						_isSoundOnPlaying_green = true;
 					}
 				}
@@ -217,7 +217,7 @@ public class GE_TriggeredMover : GE_BaseLevelObject
 							if(interactionColor == INTERACTION_COLOR.red && _hOn_red != null)
 								MGSoundManager.instance.stopSound(_hOn_red);
 							_isSoundOnPlaying_red = false;
-							MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.hydraulicOff, -1, (0.95f + Random.value * 0.1f) / movementDuration);
+							_hOff_red = MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.hydraulicOff, -1, (0.95f + Random.value * 0.1f) / movementDuration);
 							_isSoundOffPlaying_red = true;
 						}
 					}
@@ -228,7 +228,7 @@ public class GE_TriggeredMover : GE_BaseLevelObject
 							if(interactionColor == INTERACTION_COLOR.blue && _hOn_blue != null)
 								MGSoundManager.instance.stopSound(_hOn_blue);
 							_isSoundOnPlaying_blue = false;
-							MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.hydraulicOff, -1, (0.95f + Random.value * 0.1f) / movementDuration);
+							_hOff_blue = MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.hydraulicOff, -1, (0.95f + Random.value * 0.1f) / movementDuration);
 							_isSoundOffPlaying_blue = true;
 						}
 					}
@@ -239,7 +239,7 @@ public class GE_TriggeredMover : GE_BaseLevelObject
 							if(interactionColor == INTERACTION_COLOR.yellow && _hOn_yellow != null)
 								MGSoundManager.instance.stopSound(_hOn_yellow);
 							_isSoundOnPlaying_yellow = false;
-							MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.hydraulicOff, -1, (0.95f + Random.value * 0.1f) / movementDuration);
+							_hOff_yellow = MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.hydraulicOff, -1, (0.95f + Random.value * 0.1f) / movementDuration);
 							_isSoundOffPlaying_yellow = true;
 						}
 					}
@@ -250,7 +250,7 @@ public class GE_TriggeredMover : GE_BaseLevelObject
 							if(interactionColor == INTERACTION_COLOR.green && _hOn_green != null)
 								MGSoundManager.instance.stopSound(_hOn_green);
 							_isSoundOnPlaying_green = false;
-							MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.hydraulicOff, -1, (0.95f + Random.value * 0.1f) / movementDuration);
+							_hOff_green = MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.hydraulicOff, -1, (0.95f + Random.value * 0.1f) / movementDuration);
 							_isSoundOffPlaying_green = true;
 						}
 					}
