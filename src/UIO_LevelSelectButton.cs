@@ -42,7 +42,8 @@ public class UIO_LevelSelectButton : MGUIObject
 
     /// <summary>
     /// Rebuilding removes any earlier bar first, so repeated calls leave one bar. Needs
-    /// setLevelData to have created _deathsField and _levelNumberField.
+    /// setLevelData to have created _deathsField and _levelNumberField or, on rows without one,
+    /// _titleField.
     /// </summary>
     public void addLockedBar(int index= 0)
     {
@@ -51,12 +52,13 @@ public class UIO_LevelSelectButton : MGUIObject
         _lockedBar = this.createObj<MGUIObject>(DSAssets.UIPrefabs.GeoSquare);
         _lockedBar.setColor(DSColors.UILightGrey);
 
-        // Width spans from half a padding left of the level number to the red death count; lx puts
-        // the centre midway between them.
-        _lockedBar.sx =_deathsField.x - (_levelNumberField.x - leftPadding/2);
+        // Width spans from half a padding left of the level number (the title on rows without one)
+        // to the red death count; lx puts the centre midway between them.
+        MGTextField leftField = _levelNumberField != null ? _levelNumberField : _titleField;
+        _lockedBar.sx =_deathsField.x - (leftField.x - leftPadding/2);
         _lockedBar.sy = 10;
         _lockedBar.sz = 1;
-        _lockedBar.lx = (_deathsField.lx - _levelNumberField.lx) / 2;
+        _lockedBar.lx = (_deathsField.lx + leftField.lx - leftPadding/2) / 2;
         _lockedBar.y = _deathsField.y;
         _lockedBar.lz = -5;
     }
@@ -87,7 +89,7 @@ public class UIO_LevelSelectButton : MGUIObject
         // for challenge marks, keeping columns aligned down the list.
         bool checkAll = GE_Settings.getHasCompletedAnyLevelWithChallenge(UserDataManager.primaryUserId);
         // Only two- and four-player playlist levels show a separate level number; elsewhere
-        // _levelNumberField stays null and is read only under the same check.
+        // _levelNumberField stays null and the locked bar starts from the title.
         bool isNormalLevel = inLevel.playlist != "twoP" && inLevel.playlist != "fourP";
         if (!checkAll)
         {

@@ -230,6 +230,12 @@ public class MenuTests : IDisposable
         string locked = UnitySheetsData.Copy.txt_ui_locked.GetCopy();
         Assert.Equal(story.Select((l, i) => i > 1), Harness.Screen.GetComponentsInChildren<UIO_LevelSelectButton>().OrderBy(b => b.levelIndex)
             .Select(b => b.GetComponentsInChildren<MGTextField>().Any(t => t.currentString == locked)));
+
+        // a locked row of a list without level numbers (a vault's) is set up too
+        DLevel maze = DLevel.GetLevelPlaylist("vault_four")[1];
+        UIO_LevelSelectButton row = Harness.Screen.createObj<UIO_LevelSelectButton>(maze.prefabName);
+        row.setLevelData(2, "02", maze.displayName, maze, GAMETYPE.fourP, false);
+        Assert.Contains(row.GetComponentsInChildren<MGTextField>(), t => t.currentString == locked);
     }
 
     [Fact]
