@@ -283,6 +283,8 @@ public class UIO_SelectorStack : MGUIObject
 			}
 		}
 		inItem.Select();
+		_selectedItem = inItem;
+		_currentListIndex = _listItems.IndexOf(inItem);
 	}
 
 	public override void Update()

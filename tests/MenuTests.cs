@@ -149,6 +149,15 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
+    public void AStackMovesOnFromTheItemTheScreenSelected()
+    {
+        BootToModeSelect();
+        Step(KeyCode.DownArrow, 2);
+        Harness.Screen.GetComponentInChildren<UIO_SelectorStack>().moveThroughStack(0, 1);
+        Assert.Equal(new[] { "QUIT" }, Harness.Screen.GetComponentsInChildren<UIO_SelectorStackItem>().Where(i => i.selected).Select(i => i.selectionID));
+    }
+
+    [Fact]
     public void ModeSelectBackSettingsAndQuit()
     {
         BootToModeSelect();
