@@ -180,7 +180,7 @@ public class UIO_Subtitles : MGObjectContainer
         float timer = 0;
         // This waits up to five seconds of unscaled time for Screen.width to change, then lays the
         // rows out again; if it never changes, the layout is left as it was.
-        while (Screen.width != currentRes && timer < 5f)
+        while (Screen.width == currentRes && timer < 5f)
         {
             timer += Time.unscaledDeltaTime;
             yield return 0;

@@ -133,6 +133,19 @@ public class StoryTests
     }
 
     [Fact]
+    public void SubtitlesAreLaidOutAgainWhenTheWindowSizeChanges()
+    {
+        StartStory(0, subtitles: true);
+        Harness.Press(KeyCode.Return);
+        Harness.Seconds(3f);
+        UIO_Subtitles.Instance.RecalculateViewport();
+        Harness.Frames(1);
+        Screen.SetSize(1440, 1080);
+        Harness.Seconds(0.5f);
+        Assert.Equal(MGUIScreenBase.bottomBorder + MGUIScreenBase.GetScaled(125f), UIO_Subtitles.Instance.GetComponentsInChildren<MGTextField>().Min(t => t.y), 1);
+    }
+
+    [Fact]
     public void ReversedControlsComeWithTheBannerThenEnd()
     {
         StartStory(2);
