@@ -284,7 +284,7 @@ public class UI_MenuSystem : MGCoreSystem
         {
             MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.ui_back);
         }
-        else if((_currentScreen as UI_Screen_DeathSquared_Base).playForwardSound)
+        else if(_currentScreen != null && (_currentScreen as UI_Screen_DeathSquared_Base).playForwardSound)
         {
             MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.ui_forward);
         }
