@@ -407,7 +407,7 @@ public class UI_Screen_Email : UI_Screen_DeathSquared_Base
     /// </summary>
     private void Skip()
     {
-        StopCoroutine("PlayVoiceRoutine");
+        StopAllCoroutines();
         MGSoundManager.instance.StopVoice();
         GE_Engine.instance.OnCutsceneFinished();
     }
