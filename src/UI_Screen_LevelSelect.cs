@@ -87,15 +87,15 @@ public class UI_Screen_LevelSelect : UI_Screen_DeathSquared_Base {
 
         levels.Clear();
         _levelObjects.Clear();
-        // Any input containing "4" or "four" selects four-player. Everything else, including an
+        // Any tag containing "4" or "four" selects four-player. Everything else, including an
         // empty string, is two-player.
-        if (customInputVal.Contains("4") || customInputVal.Contains("four")) {
+        if (listTag.Contains("4") || listTag.Contains("four")) {
             _gameType = GAMETYPE.fourP;
         }
         else {
             _gameType = GAMETYPE.twoP;
         }
-        levels = DLevel.GetLevelPlaylist(customInputVal);
+        levels = DLevel.GetLevelPlaylist(listTag);
 
         // Once any level is finished with a challenge, the time and death columns shift left.
         // Three challenge icons are then added to their right.
@@ -419,7 +419,7 @@ public class UI_Screen_LevelSelect : UI_Screen_DeathSquared_Base {
         }
 
         UI_Screen_Settings.previousScreen = this;
-        UI_Screen_Settings.prevScreenCustomInputVal = customInputVal;
+        UI_Screen_Settings.prevScreenCustomInputVal = listTag;
         UI_MenuSystem.instance.openUIScreen<UI_Screen_Settings>(string.Empty);
     }
 
