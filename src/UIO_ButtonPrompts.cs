@@ -53,6 +53,7 @@ public class UIO_ButtonPrompts: MGObjectContainer
 
         Color textColor = useWhiteFont? DSColors.UILightGrey : DSColors.UIDarkerGrey;
 
+        buttonControllers = new List<MGUIObject>();
         for (int i = 0; i < directions.Length; i++)
         {
             string buttonHint = GetPlatformFaceButton(directions[i], true);
@@ -72,9 +73,6 @@ public class UIO_ButtonPrompts: MGObjectContainer
             buttonLabel.z = -280;
 
 
-            // The list is recreated on every pass, so after the loop it holds only the last hint's
-            // click area.
-            buttonControllers = new List<MGUIObject>();
             MGUIObject buttonController = this.createObj<MGUIObject>(DSAssets.UIPrefabs.GeoSquare);
             buttonController.name = "BUTTON AREA: " + labels[i];
             buttonController.h = buttonSpr.h;
