@@ -66,9 +66,7 @@ public class UIO_PlayerRoster:MGObjectContainer
 			if(i < activeUsers.Count)
 			{
 				SetItemUserId(i, activeUsers[i]);
-				// The gameMode argument is passed on here, not currentGameMode, so the default of
-				// -1 reaches the rows as -1 and they fall to the grey default.
-				items[i].SetState(RosterItemState.Joined, gameMode);
+				items[i].SetState(RosterItemState.Joined, currentGameMode);
 				filled++;
 			}
 			else
