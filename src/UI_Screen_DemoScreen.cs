@@ -179,7 +179,7 @@ public class UI_Screen_DemoScreen : UI_Screen_DeathSquared_Base
 		divider.LPZ();
 		divider.lz = -10f;
 		divider.x = cursor;
-		cursor += 100f;
+		cursor += MGUIScreenBase.GetScaled(100f);
 		numberText = createText("02", DSAssets.FS_H2, MGTextField.hAlign.center, MGTextField.vAlign.center, DSColors.UIDarkGrey, DSAssets.FontLink.BlenderHeavy);
 		numberText.setSpacing(0.2f);
 		numberText.transform.SetParent(panel.transform);
