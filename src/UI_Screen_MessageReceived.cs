@@ -81,7 +81,7 @@ public class UI_Screen_MessageReceived : UI_Screen_DeathSquared_Base
             if (i > 0)
                 newTxt.y = fields[i - 1].y - fields[i - 1].h - fields[i - 1].h2 - spacingY;
             else
-                newTxt.y = creditsY;
+                newTxt.y = topY;
 
             fields[i] = newTxt;
         }
