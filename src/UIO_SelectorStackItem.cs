@@ -166,7 +166,8 @@ public class UIO_SelectorStackItem : MGUIObject
             _valueField.lx = 550;
             _valueField.ly = 0;
 
-            _color = _valueField.getColor();
+            if (!_useCustomRolloverDetails)
+                _color = _valueField.getColor();
 
             //Arrow
             _arrow = createSprite("gArrowRight");
