@@ -446,8 +446,8 @@ public class GE_DeathRoom : MGObjectContainer
                     wallPiece.s = 0.5f;
                     // The pieces are centred on the room. For 3 pieces, offsets are 0, 18 and 36
                     // minus 18, which gives -18, 0 and 18.
-                    wallPiece.x = worldRoomCenter.x + ((float)i) * wallPieceWidth - (wallPieceWidth / 2f) * (numRearWallPieces - 1);
-                    wallPiece.z = bounds_farZ + 10f + ((float)j);
+                    wallPiece.x = worldRoomCenter.x + i * wallPieceWidth - (wallPieceWidth / 2f) * (numRearWallPieces - 1);
+                    wallPiece.z = bounds_farZ + 10f + j;
                     // Each stack sits 32 units above the one before. The one-unit x or z nudge per
                     // stack keeps overlapping stacks from fighting over the same depth.
                     wallPiece.y = -8f + (j * 32);
@@ -460,16 +460,16 @@ public class GE_DeathRoom : MGObjectContainer
                     MGBaseObject wallPiece = createObj(MGTools.getRandomElementFromList(rearWallPieceArray));
                     wallPiece.ry = MathLib.R90;
                     wallPiece.s = 0.5f;
-                    wallPiece.x = bounds_left - 4f + ((float)j);
-                    wallPiece.z = worldRoomCenter.z + ((float)i) * wallPieceWidth - (wallPieceWidth / 2f) * (numSideWallPieces - 1);
+                    wallPiece.x = bounds_left - 4f + j;
+                    wallPiece.z = worldRoomCenter.z + i * wallPieceWidth - (wallPieceWidth / 2f) * (numSideWallPieces - 1);
                     wallPiece.y = -8f + (j * 32);
                     wallPiece.transform.SetParent(outerSceneryContainer.transform);
 
                     wallPiece = createObj(MGTools.getRandomElementFromList(rearWallPieceArray));
                     wallPiece.ry = -MathLib.R90;
                     wallPiece.s = 0.5f;
-                    wallPiece.x = bounds_right + 4f + ((float)j);
-                    wallPiece.z = worldRoomCenter.z + ((float)i) * wallPieceWidth - (wallPieceWidth / 2f) * (numSideWallPieces - 1);
+                    wallPiece.x = bounds_right + 4f + j;
+                    wallPiece.z = worldRoomCenter.z + i * wallPieceWidth - (wallPieceWidth / 2f) * (numSideWallPieces - 1);
                     wallPiece.y = -8f + (j * 32);
 
                     wallPiece.transform.SetParent(outerSceneryContainer.transform);

@@ -721,7 +721,7 @@ public class GE_Engine : MGCoreSystem
         } 
         while (!hitGround);
 
-        Transform bombPrefab = (Transform)GameObject.Instantiate(DSAssets.LevelObjectPrefabs.bomb, _currentRoom.transform);
+        Transform bombPrefab = GameObject.Instantiate(DSAssets.LevelObjectPrefabs.bomb, _currentRoom.transform);
         bombPrefab.position = spawnPos;
 
         bombPrefab.rotation = Quaternion.identity;

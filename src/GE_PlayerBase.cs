@@ -508,7 +508,7 @@ public class GE_PlayerBase : GE_BaseLevelObject
                 if (decalSelectBuffer < 0f)
                 {
                     cycleDecal(1);
-                    MGSoundManager.instance.playSoundByName((DSound)UnitySheetsData.Sound.pickup);
+                    MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.pickup);
                     dispenseFace();
 
                     decalSelectBuffer = 1f;
@@ -660,7 +660,7 @@ public class GE_PlayerBase : GE_BaseLevelObject
         LayerMask _inverseMask = getStabalizationMaskInverse();
 
         // Check Other Bots
-        RaycastHit[] _allHits = Physics.RaycastAll(inPos + new Vector3(0f, 0.5f, 0f), Vector3.down, 25f, (int)_inverseMask);
+        RaycastHit[] _allHits = Physics.RaycastAll(inPos + new Vector3(0f, 0.5f, 0f), Vector3.down, 25f, _inverseMask);
         if (GE_Engine.instance != null)
         {
             foreach (RaycastHit _indHit in _allHits)
@@ -678,7 +678,7 @@ public class GE_PlayerBase : GE_BaseLevelObject
         }
 
         // Check Level Objects
-        if (Physics.Raycast(_r, out _hit, 25f, (int)_m))
+        if (Physics.Raycast(_r, out _hit, 25f, _m))
         {
             // A level hit replaces a same-colour bot hit only when it is higher, so whichever
             // surface is closer underneath wins.

@@ -139,7 +139,7 @@ public class GE_RoomCamera : MGBaseObject
 				{
 					_camCentroid += p.transform.localPosition;
 				}
-				_camCentroid /= (float) _parentRoom.players.Count;
+				_camCentroid /= _parentRoom.players.Count;
 			}
 		}
 		_camCentroid += _lookOffset;
