@@ -674,8 +674,7 @@ public class GE_DeathRoom : MGObjectContainer
             // Reset first so the action runs only once per toggle in the inspector.
             customAction = false;
 
-            GE_TriggeredMover[] array = GetComponentsInChildren<GE_TriggeredMover>();
-            foreach (GE_BaseLevelObject bo in array)
+            foreach (GE_BaseLevelObject bo in GetComponentsInChildren<GE_TriggeredMover>())
             {
                 bo.triggerTag = "debris";
             }
@@ -917,8 +916,7 @@ public class GE_DeathRoom : MGObjectContainer
     {
         if (outerSceneryContainer != null)
         {
-            MeshRenderer[] children = outerSceneryContainer.GetComponentsInChildren<MeshRenderer>(true);
-            foreach (MeshRenderer mr in children)
+            foreach (MeshRenderer mr in outerSceneryContainer.GetComponentsInChildren<MeshRenderer>(true))
             {
                 mr.enabled = enabled;
             }

@@ -985,9 +985,7 @@ public class GE_Engine : MGCoreSystem
             return;
         }
 
-        float value = Random.value;
-
-        if (value > 0.75f)
+        if (Random.value > 0.75f)
         {
             MGSoundManager.instance.PlayVoice(UnitySheetsData.Sound.DS_interrupt_death);
             return;

@@ -216,7 +216,6 @@ public class GE_FloorSquare : GE_BaseLevelObject
                     goalCircleRef.gameObject.layer = LayerMask.NameToLayer("groundTrigger");
                     goalCircleRef.interactionColor = interactionColor;
                     goalCircleRef.clearMeshOnDestruct = true;
-                    Color colorRef = base.colorRef;
                     MGMeshUtil.setMeshColor(goalCircleRef.gameObject, colorRef, false);
                     goalCircleRef.transform.parent = this.transform;
                     // Parented to the tile first so LPZ and ly are in tile space, then moved under
@@ -233,7 +232,6 @@ public class GE_FloorSquare : GE_BaseLevelObject
                     goalCircleRef.gameObject.layer = LayerMask.NameToLayer("groundTrigger");
                     goalCircleRef.interactionColor = interactionColor;
                     goalCircleRef.clearMeshOnDestruct = true;
-                    Color colorRef = base.colorRef;
                     MGMeshUtil.setMeshColor(goalCircleRef.gameObject, colorRef, false);
                     goalCircleRef.transform.parent = this.transform;
                     goalCircleRef.LPZ();
@@ -270,7 +268,6 @@ public class GE_FloorSquare : GE_BaseLevelObject
                 {
                     spike = parentRoom.createObj<GE_Spike>(DSAssets.LevelObjectPrefabs.floorSpike);
                     spike.clearMeshOnDestruct = true;
-                    Color colorRef = base.colorRef;
                     MGMeshUtil.setMeshColor(spike.gameObject, colorRef, false);
                     spike.transform.parent = this.transform;
                     spike.LPZ();

@@ -486,9 +486,7 @@ public class GE_PlayerBase : GE_BaseLevelObject
             _i = -1;
         }
 
-        Texture _t = DSAssets.instance.botDecalsLink.GetDecal(_i, interactionColor);
-
-        return _t;
+        return DSAssets.instance.botDecalsLink.GetDecal(_i, interactionColor);
     }
 
     private void decalSelectorCollision(GE_BaseLevelObject thisObj, GE_BaseLevelObject otherObj)
