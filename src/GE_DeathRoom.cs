@@ -839,35 +839,35 @@ public class GE_DeathRoom : MGObjectContainer
                 break;
             case "finalDoor":
                 //allow a delay before trigger
-                float ts = 4.5f;
+                float eraseBotsDelay = 4.5f;
 
                 //schedule trigger
-                float td = 33f;
+                float doorTriggerTime = 33f;
 
                 //how long to play the door shake
-                float tshake = 3f;
+                float doorShakeDuration = 3f;
 
                 //add a delay after "win" before things look super dire for players
-                float ts2 = 33.5f;
+                float airVentPromptTime = 33.5f;
 
-                if (_baseStoryTimer > ts)
+                if (_baseStoryTimer > eraseBotsDelay)
                 {
                     // The true argument makes these triggers permanent, so repeating them every
                     // frame after the threshold is harmless to their state.
                     triggerByTag("eraseBots", true);
                 }
 
-                if (_baseStoryTimer > td)
+                if (_baseStoryTimer > doorTriggerTime)
                 {
                     triggerByTag("door", true);
                     // The camera shakes only during the window from 33 to 36 seconds.
-                    if(_baseStoryTimer < (td + tshake))
+                    if(_baseStoryTimer < (doorTriggerTime + doorShakeDuration))
                     {
                         GE_Engine.instance.roomCam.shakeCamera(0.08f);
                     }
                 }
 
-                if (_baseStoryTimer > ts2 && !_didPlayAirVentPrompt)
+                if (_baseStoryTimer > airVentPromptTime && !_didPlayAirVentPrompt)
                 {
                     _didPlayAirVentPrompt = true;
                     MGSoundManager.instance.PlayVoice(UnitySheetsData.Sound.finalStoryVO, 1, true);
@@ -1096,19 +1096,19 @@ public class GE_DeathRoom : MGObjectContainer
             bool bombChallenge = GE_Settings.getChallengeEnabled(ChallengeMode.RainingBombs);
             bool colorBlindOn = GE_Settings.colorblindMode;
 
-            bool topRight = !allChallenges && slipperyChallenge && !colorBlindOn;
-            bool topLeft = !allChallenges && bombChallenge && !colorBlindOn;
+            bool slipperyTint = !allChallenges && slipperyChallenge && !colorBlindOn;
+            bool bombPulse = !allChallenges && bombChallenge && !colorBlindOn;
 
             // Raining bombs pulses the light, and slippery tints it cyan. Both are ignored under
             // "All" challenges or colour-blind mode.
-            pulsingLight.enabled = topLeft;
+            pulsingLight.enabled = bombPulse;
 
-            if(!topLeft)
-                topLight.color = topRight ? new Color(0.5f, 1f, 1f) : Color.white;
+            if(!bombPulse)
+                topLight.color = slipperyTint ? new Color(0.5f, 1f, 1f) : Color.white;
 
             if (!colorBlindOn)
             {
-                topLight.intensity = (topRight || topLeft) ? topLightIntensity * 3 : topLightIntensity;
+                topLight.intensity = (slipperyTint || bombPulse) ? topLightIntensity * 3 : topLightIntensity;
             }
             else
             {

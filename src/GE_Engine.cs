@@ -721,13 +721,13 @@ public class GE_Engine : MGCoreSystem
         } 
         while (!hitGround);
 
-        Transform bombPrefab = GameObject.Instantiate(DSAssets.LevelObjectPrefabs.bomb, _currentRoom.transform);
-        bombPrefab.position = spawnPos;
+        Transform bomb = GameObject.Instantiate(DSAssets.LevelObjectPrefabs.bomb, _currentRoom.transform);
+        bomb.position = spawnPos;
 
-        bombPrefab.rotation = Quaternion.identity;
+        bomb.rotation = Quaternion.identity;
 
         
-        bombList.Add(bombPrefab.GetComponent<GE_Bomb>());
+        bombList.Add(bomb.GetComponent<GE_Bomb>());
 
 
         resetRainBombTimer();
@@ -933,8 +933,8 @@ public class GE_Engine : MGCoreSystem
         if (_currentLevelList != "twoP")
             return;
 
-        int levelCount = currentRoom.level.GetPlaylistIndex();
-        if (levelCount > 64)
+        int playlistIndex = currentRoom.level.GetPlaylistIndex();
+        if (playlistIndex > 64)
             return;
 
         if (playedMidLevelVO)
@@ -966,8 +966,8 @@ public class GE_Engine : MGCoreSystem
         if (_currentLevelList != "twoP")
             return;
 
-        int levelCount = currentRoom.level.GetPlaylistIndex();
-        if (levelCount > 64)
+        int playlistIndex = currentRoom.level.GetPlaylistIndex();
+        if (playlistIndex > 64)
             return;
 
         if (MGSoundManager.instance.voicePlaying)

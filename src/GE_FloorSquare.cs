@@ -228,15 +228,15 @@ public class GE_FloorSquare : GE_BaseLevelObject
             case ENUM_FLOORTYPE.pressurePlate:
                 if (parentRoom != null)
                 {
-                    GE_PressurePlate goalCircleRef = parentRoom.createObj<GE_PressurePlate>(DSAssets.LevelObjectPrefabs.pressurePlate);
-                    goalCircleRef.gameObject.layer = LayerMask.NameToLayer("groundTrigger");
-                    goalCircleRef.interactionColor = interactionColor;
-                    goalCircleRef.clearMeshOnDestruct = true;
-                    MGMeshUtil.setMeshColor(goalCircleRef.gameObject, colorRef, false);
-                    goalCircleRef.transform.parent = this.transform;
-                    goalCircleRef.LPZ();
-                    goalCircleRef.ly = -0.45f;
-                    goalCircleRef.transform.parent = _finalGeo.transform;
+                    GE_PressurePlate pressurePlateRef = parentRoom.createObj<GE_PressurePlate>(DSAssets.LevelObjectPrefabs.pressurePlate);
+                    pressurePlateRef.gameObject.layer = LayerMask.NameToLayer("groundTrigger");
+                    pressurePlateRef.interactionColor = interactionColor;
+                    pressurePlateRef.clearMeshOnDestruct = true;
+                    MGMeshUtil.setMeshColor(pressurePlateRef.gameObject, colorRef, false);
+                    pressurePlateRef.transform.parent = this.transform;
+                    pressurePlateRef.LPZ();
+                    pressurePlateRef.ly = -0.45f;
+                    pressurePlateRef.transform.parent = _finalGeo.transform;
                 }
                 break;
             // Spawn tiles only record their world position in the room's per-color list; a tile
@@ -341,36 +341,36 @@ public class GE_FloorSquare : GE_BaseLevelObject
             case ENUM_FLOORTYPE.decalSelector:
                 if (parentRoom != null)
                 {
-                    GE_DecalSelector goalCircleRef = parentRoom.createObj<GE_DecalSelector>(DSAssets.LevelObjectPrefabs.decalSelector);
-                    goalCircleRef.gameObject.layer = LayerMask.NameToLayer("groundTrigger");
-                    goalCircleRef.interactionColor = interactionColor;
-                    goalCircleRef.clearMeshOnDestruct = true;
-                    goalCircleRef.transform.parent = this.transform;
-                    goalCircleRef.parentRoom = parentRoom;
-                    goalCircleRef.LPZ();
-                    goalCircleRef.ly = -0.45f;
-                    goalCircleRef.transform.parent = _finalGeo.transform;
+                    GE_DecalSelector decalSelectorRef = parentRoom.createObj<GE_DecalSelector>(DSAssets.LevelObjectPrefabs.decalSelector);
+                    decalSelectorRef.gameObject.layer = LayerMask.NameToLayer("groundTrigger");
+                    decalSelectorRef.interactionColor = interactionColor;
+                    decalSelectorRef.clearMeshOnDestruct = true;
+                    decalSelectorRef.transform.parent = this.transform;
+                    decalSelectorRef.parentRoom = parentRoom;
+                    decalSelectorRef.LPZ();
+                    decalSelectorRef.ly = -0.45f;
+                    decalSelectorRef.transform.parent = _finalGeo.transform;
                 }
                 break;
             case ENUM_FLOORTYPE.hatPickup:
                 if (parentRoom != null)
                 {
-                    GE_HatPickup goalCircleRef = parentRoom.createObj<GE_HatPickup>(DSAssets.LevelObjectPrefabs.hatPickup);
-                    goalCircleRef.gameObject.layer = LayerMask.NameToLayer("groundTrigger");
-                    goalCircleRef.interactionColor = interactionColor;
-                    goalCircleRef.clearMeshOnDestruct = true;
-                    goalCircleRef.transform.parent = this.transform;
-                    goalCircleRef.parentRoom = parentRoom;
-                    goalCircleRef.LPZ();
-                    goalCircleRef.ly = -0.45f;
-                    goalCircleRef.transform.parent = _finalGeo.transform;
+                    GE_HatPickup hatPickupRef = parentRoom.createObj<GE_HatPickup>(DSAssets.LevelObjectPrefabs.hatPickup);
+                    hatPickupRef.gameObject.layer = LayerMask.NameToLayer("groundTrigger");
+                    hatPickupRef.interactionColor = interactionColor;
+                    hatPickupRef.clearMeshOnDestruct = true;
+                    hatPickupRef.transform.parent = this.transform;
+                    hatPickupRef.parentRoom = parentRoom;
+                    hatPickupRef.LPZ();
+                    hatPickupRef.ly = -0.45f;
+                    hatPickupRef.transform.parent = _finalGeo.transform;
 
                     int index;
                     // triggerTag is reused as the hat index; a non-numeric tag leaves hatIndex at
                     // the prefab's value.
                     if(int.TryParse(triggerTag,out index))
                     {
-                        goalCircleRef.hatIndex = index;
+                        hatPickupRef.hatIndex = index;
                     }
                 }
                 break;

@@ -494,8 +494,8 @@ public class GE_PlayerBase : GE_BaseLevelObject
         float _d = (new Vector3(otherObj.x, 0f, otherObj.z) - new Vector3(x, 0f, z)).magnitude;
         if (_d < otherObj.distanceCheck)
         {
-            GE_DecalSelector _hat = otherObj as GE_DecalSelector;
-            if (_hat != null)
+            GE_DecalSelector _decalSelector = otherObj as GE_DecalSelector;
+            if (_decalSelector != null)
             {
                 if (!onDecalSelector)
                 {
@@ -512,8 +512,8 @@ public class GE_PlayerBase : GE_BaseLevelObject
                     decalSelectBuffer = 1f;
                 }
 
-                _hat.activationBuffer = 0.1f;
-                _hat.SetPlayer(interactionColor);
+                _decalSelector.activationBuffer = 0.1f;
+                _decalSelector.SetPlayer(interactionColor);
             }
         }
     }
@@ -547,14 +547,14 @@ public class GE_PlayerBase : GE_BaseLevelObject
             return;
         }
 
-        Texture _t = DSAssets.instance.botDecalsLink.GetDecal(GE_Settings.getDecalChoice(interactionColor), interactionColor);
+        Texture _decal = DSAssets.instance.botDecalsLink.GetDecal(GE_Settings.getDecalChoice(interactionColor), interactionColor);
 
-        if (_t)
+        if (_decal)
         {
-            currentDecalName = _t.name;
+            currentDecalName = _decal.name;
         }
 
-        setDecalTex(_t);
+        setDecalTex(_decal);
     }
 
     private void setDecalTex(Texture t)
@@ -1586,10 +1586,10 @@ public class GE_PlayerBase : GE_BaseLevelObject
         // The tilt correction scales the angular speed by 0.05/120 before rotating transform.up,
         // so the torque works against a slightly predicted future up direction rather than the
         // current one, which damps overshoot.
-        Vector3 _angVel = Quaternion.AngleAxis((rb.angularVelocity.magnitude * Mathf.Rad2Deg * _stabilityMax / _rotationMultiplier), rb.angularVelocity) * transform.up;
+        Vector3 _predictedUp = Quaternion.AngleAxis((rb.angularVelocity.magnitude * Mathf.Rad2Deg * _stabilityMax / _rotationMultiplier), rb.angularVelocity) * transform.up;
         // Adding a small share of horizontal velocity to the target up vector leans the bot into
         // its direction of travel; at a velocity x of 20 the lean term is 0.05.
-        Vector3 _stabTorque = Vector3.Cross(_angVel, Vector3.up + new Vector3(velocity.x * 0.0025f, 0f, velocity.z * 0.0025f));
+        Vector3 _stabTorque = Vector3.Cross(_predictedUp, Vector3.up + new Vector3(velocity.x * 0.0025f, 0f, velocity.z * 0.0025f));
 
         rb.AddTorque(_stabTorque * _rotationMultiplier);
 
@@ -1639,29 +1639,29 @@ public class GE_PlayerBase : GE_BaseLevelObject
         }
 
         // Horizontal Stabilization
-        float _hz = 20f;
+        float _horizontalDrag = 20f;
 
         if (GE_Settings.getChallengeEnabled(ChallengeMode.Slippery))
         {
             float _mag = rb.velocity.magnitude;
             if (_mag < 2.5f)
             {
-                _hz = 1.5f;
+                _horizontalDrag = 1.5f;
             }
             else if (_mag < 3f)
             {
-                _hz = 3f;
+                _horizontalDrag = 3f;
             }
             else
             {
                 // In Slippery mode the horizontal drag stays low at slow speeds and rises linearly
                 // from 3 to 30 as speed goes from 3 to 4, which caps the top speed while keeping
                 // the slide.
-                _hz = MathLib.Normalize(_mag, 3f, 4f, 3f, 30f, true);
+                _horizontalDrag = MathLib.Normalize(_mag, 3f, 4f, 3f, 30f, true);
             }
         }
 
-        rb.AddForce(new Vector3(-rb.velocity.x * _hz * MGTime.deltaP, 0f, -rb.velocity.z * _hz * MGTime.deltaP));
+        rb.AddForce(new Vector3(-rb.velocity.x * _horizontalDrag * MGTime.deltaP, 0f, -rb.velocity.z * _horizontalDrag * MGTime.deltaP));
 
         rb.AddForce(new Vector3(velocity.x * MGTime.deltaP, 0f, velocity.z * MGTime.deltaP));
 
