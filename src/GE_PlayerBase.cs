@@ -1796,7 +1796,7 @@ public class GE_PlayerBase : GE_BaseLevelObject
 
     protected virtual void SetUserId()
     {
-        userId = 0;
+        userId = UserDataManager.LocalUserId;
     }
 
     #endregion
@@ -1901,7 +1901,7 @@ public class GE_PlayerBase : GE_BaseLevelObject
         // The detached hat is moved under the room so it survives this bot being deactivated, and
         // it is destroyed after three seconds.
         currentHatObject.parent = GE_Engine.instance.currentRoom.transform;
-        currentHatObject.gameObject.layer = 24;
+        currentHatObject.gameObject.layer = GE_PlayerGibsExploder.DEBRIS_LAYER;
 
         currentHatObject.transform.position += new Vector3(0f, 1f, 0f);
 
