@@ -14,7 +14,7 @@ public class GE_DecalSelector : GE_BaseLevelObject
 	public GameObject rotationObj;
 	public GameObject decalPreview;
 
-	Texture _t;
+	Texture _previewTexture;
 
 	List< MGBaseObject > _sides = new List< MGBaseObject >();
 	List< Quaternion > _rotations = new List< Quaternion >();
@@ -103,14 +103,14 @@ public class GE_DecalSelector : GE_BaseLevelObject
 				// The preview texture is re-assigned only when the player's next decal changes;
 				// with no decal the plane is hidden.
 				Texture t = _player.GetNextDecal();
-				if(t != _t)
+				if(t != _previewTexture)
 				{
-					_t = t;
+					_previewTexture = t;
 					previewPlaneMR.enabled = true;
-					previewPlaneMR.material.SetTexture( "_MainTex", _t );
+					previewPlaneMR.material.SetTexture( "_MainTex", _previewTexture );
 				}
 
-				if(t == null  || _t == null)
+				if(t == null  || _previewTexture == null)
 				{
 					previewPlaneMR.enabled = false;
 				}
