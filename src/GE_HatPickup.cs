@@ -21,7 +21,7 @@ public class GE_HatPickup : GE_BaseLevelObject
 			return;
 		}
 
-		MGSoundManager.instance.playSoundByName((DSound)UnitySheetsData.Sound.pickup);
+		MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.pickup);
 
 		player.SetHatIndex(hatIndex);
 	}

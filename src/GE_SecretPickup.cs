@@ -27,7 +27,7 @@ public class GE_SecretPickup : GE_BaseLevelObject
 			return;
 		}
 
-		MGSoundManager.instance.playSoundByName((DSound)UnitySheetsData.Sound.pickup);
+		MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.pickup);
 
 		tryFindSecret(player);
 		randomizeFace(player);

@@ -23,7 +23,7 @@ public class GE_Settings
     }
     
     public static int deathsInSession { get { return _sessionDeaths; } }
-    public static int totalDeaths { get { return (int)UserDataManager.PrimaryUser.GetInt("totalDeaths", 0); } }
+    public static int totalDeaths { get { return UserDataManager.PrimaryUser.GetInt("totalDeaths", 0); } }
 
     public static float narrationVol
     {

@@ -368,7 +368,7 @@ public class UIO_SelectorStackItem : MGUIObject
             UserDataManager.SettingsData.SetInt(parentID + "_" + selectionID, currentCycleIndex);
         else
             UserDataManager.PrimaryUser.SetInt(parentID + "_" + selectionID, currentCycleIndex);
-        MGSoundManager.instance.playSoundByName((DSound)UnitySheetsData.Sound.ui_scroll, -1, 1f);
+        MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.ui_scroll, -1, 1f);
 
         if (!String.IsNullOrEmpty(dataID))
         {
