@@ -90,11 +90,11 @@ public class UIO_LevelSelectButton : MGUIObject
         bool checkAll = GE_Settings.getHasCompletedAnyLevelWithChallenge(UserDataManager.primaryUserId);
         // Only two- and four-player playlist levels show a separate level number; elsewhere
         // _levelNumberField stays null and the locked bar starts from the title.
-        bool isNormalLevel = inLevel.playlist != "twoP" && inLevel.playlist != "fourP";
+        bool isVaultLevel = inLevel.playlist != "twoP" && inLevel.playlist != "fourP";
         if (!checkAll)
         {
             #region Level Number Field
-            if (!isNormalLevel)
+            if (!isVaultLevel)
             {
                 _levelNumberField = createText(number, DSAssets.FS_H0, MGTextField.hAlign.left, MGTextField.vAlign.center, DSColors.UIDarkerGrey, DSAssets.instance.fontLink.BlenderHeavy);
                 _levelNumberField.addPositionOffsetAnimation(new Vector2(DSAssets.DSAnimationValues.G_HorizontalOffset_B, 0), DSAssets.DSAnimationValues.LS_FieldDuration, 0, DSAssets.DSCurves.easeOutLong);
@@ -106,7 +106,7 @@ public class UIO_LevelSelectButton : MGUIObject
             MGUIObject stripeObj = this.createObj<MGUIObject>("_stripeObj");
             stripeObj.LPZ();
 
-            if (isNormalLevel)
+            if (isVaultLevel)
             {
                 _titleField = createText(inTitle.ToUpper(), DSAssets.FS_H3, MGTextField.hAlign.left, MGTextField.vAlign.center, DSColors.UIDarkerGrey, DSAssets.instance.fontLink.BlenderMedium);
                 _titleField.lx = MGUIScreenBase.GetScaled(660);
@@ -181,7 +181,7 @@ public class UIO_LevelSelectButton : MGUIObject
         else//All challenge level, need other container
         {
             #region Level Number Field
-            if (!isNormalLevel)
+            if (!isVaultLevel)
             {
                 _levelNumberField = createText(number, DSAssets.FS_H0, MGTextField.hAlign.left, MGTextField.vAlign.center, DSColors.UIDarkerGrey, DSAssets.instance.fontLink.BlenderHeavy);
                 _levelNumberField.addPositionOffsetAnimation(new Vector2(DSAssets.DSAnimationValues.G_HorizontalOffset_B, 0), DSAssets.DSAnimationValues.LS_FieldDuration, 0, DSAssets.DSCurves.easeOutLong);
@@ -193,7 +193,7 @@ public class UIO_LevelSelectButton : MGUIObject
             MGUIObject stripeObj = this.createObj<MGUIObject>("_stripeObj");
             stripeObj.LPZ();
 
-            if (isNormalLevel)
+            if (isVaultLevel)
             {
                 _titleField = createText(inTitle.ToUpper(), DSAssets.FS_H3, MGTextField.hAlign.left, MGTextField.vAlign.center, DSColors.UIDarkerGrey, DSAssets.instance.fontLink.BlenderMedium);
                 _titleField.lx = MGUIScreenBase.GetScaled(660);
@@ -311,7 +311,7 @@ public class UIO_LevelSelectButton : MGUIObject
         // the stats and draw a bar across.
         if (!unlocked)
         {
-            if (!isNormalLevel)
+            if (!isVaultLevel)
             {
                 _levelNumberField.setColor(DSColors.UIMediumGrey);
             }

@@ -29,7 +29,7 @@ public class UIO_PlayerRoster:MGObjectContainer
 		container = UI_MenuSystem.instance.createObj<MGBaseObject>("Items");
 		container.transform.SetParent(transform);
 
-		float xPos = 0;
+		float yPos = 0;
 
 		for(int i = 0; i < 4; i++)
 		{
@@ -37,8 +37,8 @@ public class UIO_PlayerRoster:MGObjectContainer
 			item.Initialise(i);
 			item.transform.SetParent(container.transform);
 			item.LPZ();
-			// xPos is never advanced, so every row is placed at local y 0.
-			item.ly = xPos;
+			// yPos is never advanced, so every row is placed at local y 0.
+			item.ly = yPos;
 
 			items.Add(item);
 		}
