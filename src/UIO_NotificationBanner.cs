@@ -83,9 +83,9 @@ public class UIO_NotificationBanner : MGUIObject
 			{
 				found = UserDataManager.PrimaryUser.GetInt("secretsFound", 0);
 			}
-			// The total of 10 is fixed in the text; only the found count comes from user data, and
+			// The total is GE_SecretPickup.SECRETS_TOTAL; only the found count comes from user data, and
 			// it reads 0 when there is no primary user.
-			MGTextField lDiscoveredProgressTxt = createText($"{ found.ToString() } / { "10" } { UnitySheetsData.Copy.txt_ui_DISCOVERED.GetCopy() }", DSAssets.FS_H6, MGTextField.hAlign.left, MGTextField.vAlign.top, Color.white, DTranslation.GetMediumFont());
+			MGTextField lDiscoveredProgressTxt = createText($"{ found.ToString() } / { GE_SecretPickup.SECRETS_TOTAL } { UnitySheetsData.Copy.txt_ui_DISCOVERED.GetCopy() }", DSAssets.FS_H6, MGTextField.hAlign.left, MGTextField.vAlign.top, Color.white, DTranslation.GetMediumFont());
 			lDiscoveredProgressTxt.LPZ();
 			lDiscoveredProgressTxt.transform.SetParent(bannerBG.transform);
 			lDiscoveredProgressTxt.x = lDiscoveredTxt.x + lDiscoveredTxt.rendererWidth * 2 + MGUIScreenBase.GetScaled(.005f);
