@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class WayPoint
 {
-	public Transform t;
+	public Transform transform;
 	public Vector3 position;
 	public int index;
 	public float distToNext;
@@ -70,7 +70,7 @@ public class GE_WayPointMap : GE_BaseLevelObject {
 			{
 				WayPoint newWP = new WayPoint();
 				_wayPoints.Add (newWP);
-				newWP.t = child;
+				newWP.transform = child;
 				newWP.position = child.position;
 				newWP.index = i;
 				i++;
