@@ -87,8 +87,7 @@ public class UIO_PlayerRosterItem:MGObjectContainer
 
 		
 
-		string spriteName = "gControllerButtonXboxA";
-		joinButton = createSprite(spriteName);
+		joinButton = createSprite("gControllerButtonXboxA");
 		joinButton.transform.SetParent(transform);
 		joinButton.s = 0.5f;
 		joinButton.LPZ();

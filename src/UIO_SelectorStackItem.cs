@@ -74,13 +74,11 @@ public class UIO_SelectorStackItem : MGUIObject
     public override BoxCollider addCustomBoxCollider()
     {
         var boxCollider = gameObject.AddComponent(typeof(BoxCollider)) as BoxCollider;
-        var center = new Vector3(0f, 0f, 0f);
-        boxCollider.center = center;
+        boxCollider.center = new Vector3(0f, 0f, 0f);
         // The width is far wider than the screen, so any click across the row's height hits it;
         // lineHeight must be set before this runs, because its default of -1 gives a negative
         // height.
-        var size = new Vector3(Screen.width * 100, lineHeight, 1f);
-        boxCollider.size = size;
+        boxCollider.size = new Vector3(Screen.width * 100, lineHeight, 1f);
         return boxCollider;
     }
 
