@@ -16,7 +16,7 @@ public class UI_Botstack : MGUIObject
 
             // The integer Random.Range excludes the max, so hatNum runs from 0 to hatCount - 1.
             int hatNum = Random.Range(0, DSAssets.HatLink.hatCount);
-            Transform newHat = (Transform)Object.Instantiate(DSAssets.HatLink.GetHat(hatNum));
+            Transform newHat = Object.Instantiate(DSAssets.HatLink.GetHat(hatNum));
 
             INTERACTION_COLOR hatColor = INTERACTION_COLOR.red;
             if(i == 1)

@@ -279,7 +279,7 @@ public class UI_Screen_DeathSquared_Base : MGUIScreenBase
                     _selectionBarState = BAR_STATE.moveDown;
                 }
 
-                MGSoundManager.instance.playSoundByName((DSound)UnitySheetsData.Sound.ui_scroll);
+                MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.ui_scroll);
             }
 
             _currentControllerObj = closestObject;

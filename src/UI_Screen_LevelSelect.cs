@@ -449,7 +449,7 @@ public class UI_Screen_LevelSelect : UI_Screen_DeathSquared_Base {
             case 8:
                 if (dir.y < 0) {
                     Debug.Log("UNLOCKED LEVELS");
-                    MGSoundManager.instance.playSoundByName((DSound)UnitySheetsData.Sound.win);
+                    MGSoundManager.instance.playSoundByName(UnitySheetsData.Sound.win);
                     UserDataManager.PrimaryUser.SetInt("UnlockAllLevels", 1);
                     UI_MenuSystem.instance.openUIScreen<UI_Screen_ModeSelect>();
                 }
