@@ -111,10 +111,10 @@ public class UI_Screen_EndCredits : UI_Screen_DeathSquared_Base
         titleBar.y = titleText.y - titleText.h2 - titleBar.h2 - (MGUIScreenBase.GetScaled(10f));
         titleBar.z = 0f;
         titleBar.transform.SetParent(this.scrollContainer.transform);
-        titleText.addPositionOffsetAnimation(new Vector3?(new Vector3(DSAssets.DSAnimationValues.G_HorizontalOffset_B, 0f, 0f)), DSAssets.DSAnimationValues.G_EaseDuration_C, new float?(0f), DSAssets.DSCurves.easeOutLong);
+        titleText.addPositionOffsetAnimation(new Vector3(DSAssets.DSAnimationValues.G_HorizontalOffset_B, 0f, 0f), DSAssets.DSAnimationValues.G_EaseDuration_C, 0f, DSAssets.DSCurves.easeOutLong);
         float barTargetX = titleBar.x + titleBar.w2;
         float barTargetY = titleBar.y;
-        titleBar.addAnimationStep(new Vector3?(new Vector3(barTargetX, barTargetY, 0f)), null, null, null, new Vector3?(new Vector3(0f, titleBar.sy, 0f)), null, null, null, DSAssets.DSAnimationValues.G_EaseDuration_C, null, DSAssets.DSCurves.easeOutLong);
+        titleBar.addAnimationStep(new Vector3(barTargetX, barTargetY, 0f), null, null, null, new Vector3(0f, titleBar.sy, 0f), null, null, null, DSAssets.DSAnimationValues.G_EaseDuration_C, null, DSAssets.DSCurves.easeOutLong);
         this._stripeObj = this.createObj<MGUIObject>("_stripeObj");
         this._stripeObj.LPZ();
         // Twenty diagonal stripes spaced (s + 220) apart make a fixed hazard band across the top

@@ -153,7 +153,7 @@ public class UI_Screen_GameOver : UI_Screen_DeathSquared_Base
             this._mainTitle.x = MGUIScreenBase.leftBorder + (MGUIScreenBase.leftPadding) - 50f;
             // The new title starts 50 units to the left and slides into the normal position over
             // 0.5s.
-            this._mainTitle.addAnimationStep(new Vector3?(this._mainTitle.transform.position + new Vector3(50f, 0f, 0f)), 0.5f, new float?(0f), DSAssets.DSCurves.easeOutShort);
+            this._mainTitle.addAnimationStep(this._mainTitle.transform.position + new Vector3(50f, 0f, 0f), 0.5f, 0f, DSAssets.DSCurves.easeOutShort);
         }
     }
 }
