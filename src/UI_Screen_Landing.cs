@@ -80,8 +80,7 @@ public class UI_Screen_Landing : UI_Screen_DeathSquared_Base {
         botStack = Object.Instantiate(DSAssets.UIPrefabs.UIBotStack);
         botStack.SetParent(transform);
 
-        var b = botStack.GetComponent<UI_Botstack>();
-        b.SetHats();
+        botStack.GetComponent<UI_Botstack>().SetHats();
 
         UI_MenuSystem.instance.ToggleUIPlayersVisible(false);
     }

@@ -488,9 +488,8 @@ public class UI_Screen_LevelSelect : UI_Screen_DeathSquared_Base {
             if (loadingStateTimer >= 0.01f) {
                 loadingTextLength = Mathf.Clamp(loadingTextLength + 1, 0, UnitySheetsData.Copy.txt_ui_loading.GetCopy().Length);
 
-                string s = UnitySheetsData.Copy.txt_ui_loading.GetCopy().Substring(0, loadingTextLength);
+                loadingText.setString(UnitySheetsData.Copy.txt_ui_loading.GetCopy().Substring(0, loadingTextLength));
 
-                loadingText.setString(s);
                 loadingStateTimer = 0;
             }
             //blinky
@@ -533,16 +532,14 @@ public class UI_Screen_LevelSelect : UI_Screen_DeathSquared_Base {
             if ((_currentControllerObj.y > 300) &&
                 _levelObjects[0].y > _topObjectAnchorY) // first obj
             {
-                float e = 300 - _currentControllerObj.y; // get difference
-                _btnContainer.y += e * speed;
+                _btnContainer.y += (300 - _currentControllerObj.y) * speed;
             }
 
             // Last Obj Y too high
             if (_currentControllerObj.y < -300 &&
             _levelObjects[_levelObjects.Count - 1].y < bottomAnchor) // last obj
             {
-                float e = -300 - _currentControllerObj.y; // get difference
-                _btnContainer.y += e * speed;
+                _btnContainer.y += (-300 - _currentControllerObj.y) * speed;
             }
         }
     }

@@ -88,8 +88,7 @@ public class UI_Screen_Pause : UI_Screen_DeathSquared_Base
             );
 
         // level name
-        string first = GE_Engine.instance.currentRoom.level.displayName.ToUpper();
-        MGTextField tfName = createText(first, DSAssets.FS_H4, MGTextField.hAlign.left, MGTextField.vAlign.center, DSColors.UIDarkerGrey, DSAssets.FontLink.BlenderMedium, 50);
+        MGTextField tfName = createText(GE_Engine.instance.currentRoom.level.displayName.ToUpper(), DSAssets.FS_H4, MGTextField.hAlign.left, MGTextField.vAlign.center, DSColors.UIDarkerGrey, DSAssets.FontLink.BlenderMedium, 50);
         // The name starts 40 scaled units to the right of the level number, so it follows that
         // text's measured width.
         tfName.x = tfLevel.x + tfLevel.w + GetScaled(40f);
