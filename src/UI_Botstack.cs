@@ -48,9 +48,9 @@ public class UI_Botstack : MGUIObject
             newHat.localScale = Vector3.one;
         }
 
-        foreach(GE_PlayerBase Pdot in transform.GetComponentsInChildren<GE_PlayerBase>())
+        foreach(GE_PlayerBase player in transform.GetComponentsInChildren<GE_PlayerBase>())
         {
-            Pdot.setDecalMode();
+            player.setDecalMode();
         }
     }
 

@@ -116,12 +116,12 @@ public class UI_Screen_GameInterrupt : UI_Screen_DeathSquared_Base
     protected override void handleX(int userId = -1)
     {
         base.handleX(userId);
-        bool flag = true;
+        bool canResume = true;
         if (UI_Screen_GameInterrupt.controllerDisconnected)
         {
             int controllerCount = ReInput.controllers.GetControllerCount(ControllerType.Joystick);
         }
-        if (flag)
+        if (canResume)
         {
             GE_Engine.instance.ResumeCharacters();
             MGTime.Unpause();

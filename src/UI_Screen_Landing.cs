@@ -124,9 +124,9 @@ public class UI_Screen_Landing : UI_Screen_DeathSquared_Base {
 
         // The name is compared every frame. The prompt is rebuilt only on a change, so the
         // face-button sprite matches the controller last used.
-        var a = lastControllerName;
+        var previousControllerName = lastControllerName;
         lastControllerName = Rewired.ReInput.controllers.GetLastActiveController().name;
-        if (lastControllerName != a) {
+        if (lastControllerName != previousControllerName) {
             // button prompts changed
             if (_menuEnabled) {
                 RebuildButtonPrompt();

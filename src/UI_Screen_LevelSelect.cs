@@ -170,35 +170,35 @@ public class UI_Screen_LevelSelect : UI_Screen_DeathSquared_Base {
             slipperyImage.transform.SetParent(contentContainer.transform);
 
 
-            MGUIObject ragdollImage = createSprite("gChallengeOldTimey");
-            ragdollImage.setColor(Color.white);
-            ragdollImage.s = 1f;
+            MGUIObject oldTimeyImage = createSprite("gChallengeOldTimey");
+            oldTimeyImage.setColor(Color.white);
+            oldTimeyImage.s = 1f;
             if (_gameType == GAMETYPE.twoP) {
-                ragdollImage.x = leftBorder + leftPadding + GetScaled(1252) + emblem.w2;
+                oldTimeyImage.x = leftBorder + leftPadding + GetScaled(1252) + emblem.w2;
             }
             else {
-                ragdollImage.x = leftBorder + leftPadding + GetScaled(1352) + emblem.w2;
+                oldTimeyImage.x = leftBorder + leftPadding + GetScaled(1352) + emblem.w2;
             }
-            ragdollImage.y = 520;
-            ragdollImage.z = -270f;
-            ragdollImage.addPositionOffsetAnimation(new Vector3(DSAssets.DSAnimationValues.G_HorizontalOffset_B, 0, 0), DSAssets.DSAnimationValues.LS_FieldDuration, 0, DSAssets.DSCurves.easeOutLong);
+            oldTimeyImage.y = 520;
+            oldTimeyImage.z = -270f;
+            oldTimeyImage.addPositionOffsetAnimation(new Vector3(DSAssets.DSAnimationValues.G_HorizontalOffset_B, 0, 0), DSAssets.DSAnimationValues.LS_FieldDuration, 0, DSAssets.DSCurves.easeOutLong);
 
-            ragdollImage.transform.SetParent(contentContainer.transform);
+            oldTimeyImage.transform.SetParent(contentContainer.transform);
 
 
-            MGUIObject dynamiteImage = createSprite("gChallengeBombRain");
-            dynamiteImage.setColor(Color.white);
-            dynamiteImage.s = 1f;
+            MGUIObject bombRainImage = createSprite("gChallengeBombRain");
+            bombRainImage.setColor(Color.white);
+            bombRainImage.s = 1f;
             if (_gameType == GAMETYPE.twoP) {
-                dynamiteImage.x = leftBorder + leftPadding + GetScaled(1327) + emblem.w2;
+                bombRainImage.x = leftBorder + leftPadding + GetScaled(1327) + emblem.w2;
             }
             else {
-                dynamiteImage.x = leftBorder + leftPadding + GetScaled(1427) + emblem.w2;
+                bombRainImage.x = leftBorder + leftPadding + GetScaled(1427) + emblem.w2;
             }
-            dynamiteImage.y = 520;
-            dynamiteImage.z = -270f;
-            dynamiteImage.addPositionOffsetAnimation(new Vector3(DSAssets.DSAnimationValues.G_HorizontalOffset_B, 0, 0), DSAssets.DSAnimationValues.LS_FieldDuration, 0, DSAssets.DSCurves.easeOutLong);
-            dynamiteImage.transform.SetParent(contentContainer.transform);
+            bombRainImage.y = 520;
+            bombRainImage.z = -270f;
+            bombRainImage.addPositionOffsetAnimation(new Vector3(DSAssets.DSAnimationValues.G_HorizontalOffset_B, 0, 0), DSAssets.DSAnimationValues.LS_FieldDuration, 0, DSAssets.DSCurves.easeOutLong);
+            bombRainImage.transform.SetParent(contentContainer.transform);
         }
 
         // Masking planes
@@ -273,7 +273,7 @@ public class UI_Screen_LevelSelect : UI_Screen_DeathSquared_Base {
             DLevel level = levels[i];
             int baseOneNum = i + 1;
             string levelNumber = baseOneNum > 9 ? baseOneNum.ToString() : "0" + baseOneNum.ToString();
-            string lnumAndName = level.displayName;
+            string levelTitle = level.displayName;
 
             UIO_LevelSelectButton lvlBtn = createObj<UIO_LevelSelectButton>(level.prefabName);
 
@@ -307,7 +307,7 @@ public class UI_Screen_LevelSelect : UI_Screen_DeathSquared_Base {
                 unlocked = true;
             }
 
-            lvlBtn.setLevelData(baseOneNum, levelNumber, lnumAndName, level, _gameType, unlocked);
+            lvlBtn.setLevelData(baseOneNum, levelNumber, levelTitle, level, _gameType, unlocked);
 
             lvlBtn.x = (leftBorder + leftPadding);
             lvlBtn.y = yStack;

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class UI_Screen_MessageReceived : UI_Screen_DeathSquared_Base
 {
-    float creditsY;
+    float messageY;
 
     public override void init()
     {
@@ -46,7 +46,7 @@ public class UI_Screen_MessageReceived : UI_Screen_DeathSquared_Base
         // moves along with the header from then on.
         lightGreyBar.transform.SetParent(receiptText.transform);
 
-        creditsY = receiptText.y - MGUIScreenBase.GetScaled(150);
+        messageY = receiptText.y - MGUIScreenBase.GetScaled(150);
 
         // Only RGB hex is inserted into the rich-text color tags, so the alpha of the colour is
         // dropped.
@@ -54,7 +54,7 @@ public class UI_Screen_MessageReceived : UI_Screen_DeathSquared_Base
         Debug.Log("darkgreycolor;" + darkgreycolor);
 
         StartCoroutine(CreateTextLines(0, MGUIScreenBase.leftBorder + MGUIScreenBase.leftPadding,
-                            creditsY - MGUIScreenBase.GetScaled(62), MGUIScreenBase.GetScaled(22), receiptText.transform,
+                            messageY - MGUIScreenBase.GetScaled(62), MGUIScreenBase.GetScaled(22), receiptText.transform,
                                             "// Sender <color=#" + darkgreycolor + ">ART BINGROSE</color>",
                                             "// Position <color=#" + darkgreycolor + ">ASS INTL HEAD COMMS, OMNICORP</color>",
                                             "// Time <color=#" + darkgreycolor + ">22:32 HRS</color>",
@@ -64,14 +64,14 @@ public class UI_Screen_MessageReceived : UI_Screen_DeathSquared_Base
 
     /// <summary>
     /// Creates every field empty first and then starts the typing, so the layout is fixed before
-    /// any text shows. An empty names array would make the underscore step index fields[-1] and
+    /// any text shows. An empty lines array would make the underscore step index fields[-1] and
     /// throw.
     /// </summary>
-    IEnumerator CreateTextLines(int index, float leftX, float topY, float spacingY, Transform parent, params string[] names)
+    IEnumerator CreateTextLines(int index, float leftX, float topY, float spacingY, Transform parent, params string[] lines)
     {
-        MGTextField[] fields = new MGTextField[names.Length];
+        MGTextField[] fields = new MGTextField[lines.Length];
 
-        for (int i = 0; i < names.Length; i++)
+        for (int i = 0; i < lines.Length; i++)
         {
             MGTextField newTxt = createText(" ", DSAssets.FS_B1,
                                                 MGTextField.hAlign.left,
@@ -86,11 +86,11 @@ public class UI_Screen_MessageReceived : UI_Screen_DeathSquared_Base
             fields[i] = newTxt;
         }
 
-        for (int i = 0; i < names.Length; i++)
+        for (int i = 0; i < lines.Length; i++)
         {
             // Each line waits i*2 seconds before it starts typing: 0, 2, 4 and so on. That makes
             // the 0.1 s stagger below small beside it.
-            StartCoroutine(StringTypingAnimation(fields[i], names[i], i * 2));
+            StartCoroutine(StringTypingAnimation(fields[i], lines[i], i * 2));
             yield return new WaitForSeconds(0.1f);
         }
 
