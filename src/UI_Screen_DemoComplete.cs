@@ -62,7 +62,7 @@ public class UI_Screen_DemoComplete : UI_Screen_DeathSquared_Base
 		MGTextField smallText = createText(smallTextCopy, DSAssets.FS_H4, MGTextField.hAlign.left, MGTextField.vAlign.bottom, DSColors.UIDarkGrey, DSAssets.FontLink.BlenderMedium, MGUIScreenBase.GetScaled(50f));
 		smallText.x = textLeft;
 		smallText.y = _heading.y - _heading.h2 - MGUIScreenBase.GetScaled(375f);
-		MGTextField privilegesHeading = createText("PRIVILEGES INCLUDE", 32f, MGTextField.hAlign.left, MGTextField.vAlign.bottom, DSColors.UIDarkGrey, DSAssets.FontLink.BlenderMedium);
+		MGTextField privilegesHeading = createText("PRIVILEGES INCLUDE", DSAssets.FS_H5, MGTextField.hAlign.left, MGTextField.vAlign.bottom, DSColors.UIDarkGrey, DSAssets.FontLink.BlenderMedium);
 		privilegesHeading.y = bigText.y;
 		privilegesHeading.x = rightEdge - MGUIScreenBase.GetScaled(400f);
 		MGUIObject privilegesBar = createObj<MGUIObject>(DSAssets.UIPrefabs.GeoSquare);

@@ -102,7 +102,7 @@ public class UI_Screen_DemoScreen : UI_Screen_DeathSquared_Base
 			stripeHeight = stripe.h;
 		}
 		stripeObj.y = MGUIScreenBase.GetScaled(100f);
-		quoteField = createText(quotes[0], 60f, MGTextField.hAlign.left, MGTextField.vAlign.center, Color.black, DSAssets.FontLink.BlenderHeavy);
+		quoteField = createText(quotes[0], DSAssets.FS_H3, MGTextField.hAlign.left, MGTextField.vAlign.center, Color.black, DSAssets.FontLink.BlenderHeavy);
 		quoteField.x = leftEdge - MGUIScreenBase.GetScaled(100f);
 		quoteField.y = stripeObj.y;
 		// This first quote is wrapped in quotation marks with a "- " attribution. Later quotes use
