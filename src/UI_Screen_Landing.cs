@@ -94,7 +94,7 @@ public class UI_Screen_Landing : UI_Screen_DeathSquared_Base {
         handleX(0);
     }
     /// <summary>
-    /// _menuEnabled stays true in the shown code, so this guard never returns here.
+    /// _menuEnabled is never set to false, so this guard never returns here.
     /// </summary>
     protected override void handleX(int userId =-1) {
         if (!_menuEnabled) {
