@@ -80,8 +80,7 @@ public class UI_Screen_Landing : UI_Screen_DeathSquared_Base {
         botStack = Object.Instantiate(DSAssets.UIPrefabs.UIBotStack);
         botStack.SetParent(transform);
 
-        var b = botStack.GetComponent<UI_Botstack>();
-        b.SetHats();
+        botStack.GetComponent<UI_Botstack>().SetHats();
 
         UI_MenuSystem.instance.ToggleUIPlayersVisible(false);
     }
@@ -95,7 +94,7 @@ public class UI_Screen_Landing : UI_Screen_DeathSquared_Base {
         handleX(0);
     }
     /// <summary>
-    /// _menuEnabled stays true in the shown code, so this guard never returns here.
+    /// _menuEnabled is never set to false, so this guard never returns here.
     /// </summary>
     protected override void handleX(int userId =-1) {
         if (!_menuEnabled) {
@@ -125,9 +124,9 @@ public class UI_Screen_Landing : UI_Screen_DeathSquared_Base {
 
         // The name is compared every frame. The prompt is rebuilt only on a change, so the
         // face-button sprite matches the controller last used.
-        var a = lastControllerName;
+        var previousControllerName = lastControllerName;
         lastControllerName = Rewired.ReInput.controllers.GetLastActiveController().name;
-        if (lastControllerName != a) {
+        if (lastControllerName != previousControllerName) {
             // button prompts changed
             if (_menuEnabled) {
                 RebuildButtonPrompt();
