@@ -38,7 +38,7 @@ public class PostProcess : MonoBehaviour {
 
                         case PropertyType.Integer:
                             // Integer values are applied with SetFloat, so 3 is sent as 3.0f.
-                            material.SetFloat(p.name, (float)p.integerValue);
+                            material.SetFloat(p.name, p.integerValue);
                             break;
                     }
                 }
