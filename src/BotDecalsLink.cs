@@ -63,7 +63,7 @@ public class BotDecalsLink
 
     public int Count(int userId, INTERACTION_COLOR color)
     {
-        var secretLevel = UserDataManager.GetInt(userId, "secretsFound", 0);
+        var secretsFound = UserDataManager.GetInt(userId, "secretsFound", 0);
         int count = 0;
         switch (color)
         {
@@ -82,7 +82,7 @@ public class BotDecalsLink
         }
         // Ten entries are withheld, one released per secret found: with 14 red decals and 3
         // secrets, 14 - (10 - 3) = 7. The result can be negative.
-        return count - (10 - secretLevel);
+        return count - (10 - secretsFound);
     }
 }
 
