@@ -15,7 +15,7 @@ public class SubtitleTester : MonoBehaviour
     /// </summary>
     void Start()
     {
-        string nullContents = string.Empty;
+        string mismatchReport = string.Empty;
 
         UserDataManager.LoadUserData(0);
         DTranslation.currentLanguage = checkLanguage;
@@ -29,18 +29,18 @@ public class SubtitleTester : MonoBehaviour
 
             if(sub.content.Length != sub.timings.Length)
             {
-                nullContents += "LENGTH MISMATCH! ID: " + sub.id + "\t\t\tContent: " + sub.content.Length + "\tTimings: " + sub.timings.Length + "\n";
+                mismatchReport += "LENGTH MISMATCH! ID: " + sub.id + "\t\t\tContent: " + sub.content.Length + "\tTimings: " + sub.timings.Length + "\n";
             }
 
         }
 
-        if(nullContents == string.Empty)
+        if(mismatchReport == string.Empty)
         {
             Debug.Log("NO ERRORS!");
         }
         else
         {
-            Debug.LogError(nullContents);
+            Debug.LogError(mismatchReport);
         }
     }
 
