@@ -20,8 +20,7 @@ public static class MGTools
     /// </summary>
     public static void recursiveLayerChange(Transform root, string layerName)
     {
-        int layer = LayerMask.NameToLayer(layerName);
-        root.gameObject.layer = layer;
+        root.gameObject.layer = LayerMask.NameToLayer(layerName);
         foreach (Transform child in root)
         {
             recursiveLayerChange(child, layerName);
