@@ -250,7 +250,7 @@ public class UserData
         
         // userId -99 uses its own settings file; every other id shares one save file, so ids other
         // than -99 overwrite each other.
-        string savePath = (userId == -99) ? Path.Combine(Application.persistentDataPath, "ds_settings.dat") : Path.Combine(Application.persistentDataPath, "Saves/ds_save.dat");
+        string savePath = (userId == UserDataManager.SettingsUserId) ? Path.Combine(Application.persistentDataPath, "ds_settings.dat") : Path.Combine(Application.persistentDataPath, "Saves/ds_save.dat");
 
         // Make sure data save path exists
         if (!Directory.Exists(dataDirPath))
@@ -272,7 +272,7 @@ public class UserData
     // Load and deserialize user info from file
     public static UserData LoadFromFile(int userId = 0)
     {
-        string savePath = (userId == -99) ? Path.Combine(Application.persistentDataPath, "ds_settings.dat") : Path.Combine(Application.persistentDataPath, "Saves/ds_save.dat");
+        string savePath = (userId == UserDataManager.SettingsUserId) ? Path.Combine(Application.persistentDataPath, "ds_settings.dat") : Path.Combine(Application.persistentDataPath, "Saves/ds_save.dat");
 
         // Make sure data save path exists
         if (!File.Exists(savePath))
