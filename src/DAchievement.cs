@@ -20,8 +20,7 @@ public class DAchievement {
 
 	public bool isUnlocked {
 		get {
-			var didUnlock = UserDataManager.PrimaryUser.GetInt("achievementUnlocked-" + id, 0) > 0;
-			return didUnlock;
+			return UserDataManager.PrimaryUser.GetInt("achievementUnlocked-" + id, 0) > 0;
 		}
 
 	}

@@ -69,7 +69,7 @@ public class DSubtitles {
 		// Creates the subtitle UI on first use; Setup relies on Instance being set by that
 		// creation.
 		if (UIO_Subtitles.Instance == null) {
-			UIO_Subtitles subtitlesObj = UI_MenuSystem.instance.createObj<UIO_Subtitles>("Subtitles");
+			UI_MenuSystem.instance.createObj<UIO_Subtitles>("Subtitles");
 		}
 		// Formats in place, so content must be refreshed before every Setup to follow a language
 		// change.

@@ -40,8 +40,7 @@ public class DTranslation {
 	/// </summary>
 	public static Language currentLanguage {
 		get {
-			int lang = UserDataManager.PrimaryUser.GetInt("userLanguage", (int)Language.EN);
-			return (Language)lang;
+			return (Language)UserDataManager.PrimaryUser.GetInt("userLanguage", (int)Language.EN);
 		}
 		set {
 			UserDataManager.PrimaryUser.SetInt("userLanguage", (int)value);

@@ -231,8 +231,7 @@ public class UserData
             }
         }
 
-        var user = new UserData(int.Parse(userIdString), strings, ints, floats, platformId);
-        return user;
+        return new UserData(int.Parse(userIdString), strings, ints, floats, platformId);
     }
     #endregion
 
@@ -332,9 +331,7 @@ public class UserData
         {
             var data = PlayerPrefs.GetString("UD_" + userIds[i].ToString());
 
-            var userData = UserData.ReadFromBuffer(data);
-
-            users.Add(userData);
+            users.Add(UserData.ReadFromBuffer(data));
         }
 
         return users;
