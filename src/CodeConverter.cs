@@ -369,15 +369,15 @@ public class CodeConverter
     /// </summary>
     public static void addMethodToClass( ConvertedClass inClass, data_Method inMethod, string inAccesibility)
     {
-        string s = inClass.getStringFromDataType( inMethod.returnType );
+        string returnTypeName = inClass.getStringFromDataType( inMethod.returnType );
 
         // "UNKNOWN_TYPE" means a custom return type, so its stored name is used instead.
-        if(s == "UNKNOWN_TYPE")
+        if(returnTypeName == "UNKNOWN_TYPE")
         {
-            s = inMethod.customReturnTypeName;
+            returnTypeName = inMethod.customReturnTypeName;
         }
 
-        string line = inAccesibility + " " + s + " " + inMethod.methodName;
+        string line = inAccesibility + " " + returnTypeName + " " + inMethod.methodName;
         
         // method parameters
         if(inMethod.methodParameters.Count > 0)
@@ -391,9 +391,9 @@ public class CodeConverter
                 if(i > 0)
                     line += ", ";
 
-                string t = inClass.getStringFromDataType( d.dataType );
+                string parameterTypeName = inClass.getStringFromDataType( d.dataType );
                 // A custom parameter type uses its stored name, as the return type does.
-                line += (t == "UNKNOWN_TYPE") ? d.customDataTypeName : t;
+                line += (parameterTypeName == "UNKNOWN_TYPE") ? d.customDataTypeName : parameterTypeName;
                 
                 line += " " + d.variableName;
                 i++;
