@@ -182,20 +182,20 @@ public class UserData
         Dictionary<string, int> ints = new Dictionary<string, int>();
         Dictionary<string, float> floats = new Dictionary<string, float>();
 
-        string[] fullString = data.Split(':');
+        string[] sections = data.Split(':');
         // Anything that does not split into exactly five sections loads as a blank user with
         // userId 0, not the requested id.
-        if(fullString.Length != 5)
+        if(sections.Length != 5)
         {
             // Fresh user
             return new UserData();
         }
 
-        string userIdString = fullString[0];
-        string platformId = Uri.UnescapeDataString(fullString[1]);
-        string strs = fullString[2];
-        string intStr = fullString[3];
-        string floatStr = fullString[4];
+        string userIdString = sections[0];
+        string platformId = Uri.UnescapeDataString(sections[1]);
+        string strs = sections[2];
+        string intStr = sections[3];
+        string floatStr = sections[4];
 
         // Load up string dictionary
         string[] stringPairs = strs.Split(';');
