@@ -182,20 +182,20 @@ public class UserData
         Dictionary<string, int> ints = new Dictionary<string, int>();
         Dictionary<string, float> floats = new Dictionary<string, float>();
 
-        string[] fullString = data.Split(':');
+        string[] sections = data.Split(':');
         // Anything that does not split into exactly five sections loads as a blank user with
         // userId 0, not the requested id.
-        if(fullString.Length != 5)
+        if(sections.Length != 5)
         {
             // Fresh user
             return new UserData();
         }
 
-        string userIdString = fullString[0];
-        string platformId = Uri.UnescapeDataString(fullString[1]);
-        string strs = fullString[2];
-        string intStr = fullString[3];
-        string floatStr = fullString[4];
+        string userIdString = sections[0];
+        string platformId = Uri.UnescapeDataString(sections[1]);
+        string strs = sections[2];
+        string intStr = sections[3];
+        string floatStr = sections[4];
 
         // Load up string dictionary
         string[] stringPairs = strs.Split(';');
@@ -231,8 +231,7 @@ public class UserData
             }
         }
 
-        var user = new UserData(int.Parse(userIdString), strings, ints, floats, platformId);
-        return user;
+        return new UserData(int.Parse(userIdString), strings, ints, floats, platformId);
     }
     #endregion
 
@@ -250,7 +249,7 @@ public class UserData
         
         // userId -99 uses its own settings file; every other id shares one save file, so ids other
         // than -99 overwrite each other.
-        string savePath = (userId == -99) ? Path.Combine(Application.persistentDataPath, "ds_settings.dat") : Path.Combine(Application.persistentDataPath, "Saves/ds_save.dat");
+        string savePath = (userId == UserDataManager.SettingsUserId) ? Path.Combine(Application.persistentDataPath, "ds_settings.dat") : Path.Combine(Application.persistentDataPath, "Saves/ds_save.dat");
 
         // Make sure data save path exists
         if (!Directory.Exists(dataDirPath))
@@ -272,7 +271,7 @@ public class UserData
     // Load and deserialize user info from file
     public static UserData LoadFromFile(int userId = 0)
     {
-        string savePath = (userId == -99) ? Path.Combine(Application.persistentDataPath, "ds_settings.dat") : Path.Combine(Application.persistentDataPath, "Saves/ds_save.dat");
+        string savePath = (userId == UserDataManager.SettingsUserId) ? Path.Combine(Application.persistentDataPath, "ds_settings.dat") : Path.Combine(Application.persistentDataPath, "Saves/ds_save.dat");
 
         // Make sure data save path exists
         if (!File.Exists(savePath))
@@ -332,9 +331,7 @@ public class UserData
         {
             var data = PlayerPrefs.GetString("UD_" + userIds[i].ToString());
 
-            var userData = UserData.ReadFromBuffer(data);
-
-            users.Add(userData);
+            users.Add(UserData.ReadFromBuffer(data));
         }
 
         return users;
