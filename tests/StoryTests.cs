@@ -6,7 +6,7 @@ using Random = UnityEngine.Random;
 using Xunit;
 
 /// <summary>
-/// Issue 7: the story's emails and cutscenes, the narrator with its subtitles, the story events and
+/// The story's emails and cutscenes, the narrator with its subtitles, the story events and
 /// endings, the challenge modes and the subtitle checker.
 /// </summary>
 public class StoryTests
