@@ -136,7 +136,7 @@ namespace Rewired
 				var keys = new List<KeyCode>();
 				foreach (KeyCode k in Enum.GetValues(typeof(KeyCode)))
 				{
-					if (k != KeyCode.None && (int)k < (int)KeyCode.Mouse0)
+					if (k != KeyCode.None && k < KeyCode.Mouse0)
 						keys.Add(k);
 				}
 				_keyboardKeys = keys.ToArray();
