@@ -163,7 +163,7 @@ namespace UnityEngine
 		public void SetInt(string n, int v) { _props[n] = (float)v; }
 		public void SetTexture(string n, Texture v) { _props[n] = v; }
 		public Texture GetTexture(string n) { return Get<Texture>(n, null); }
-		internal override Object CloneAsset() { var m = new Material(this); return m; }
+		internal override Object CloneAsset() { return new Material(this); }
 	}
 
 	public class Texture : Object
