@@ -34,12 +34,12 @@ public static class Program
         string line;
         while (!Application.quitRequested && (line = Console.ReadLine()) != null)
         {
-            string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (w.Length == 0 || w[0].StartsWith("#"))
+            string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#"))
                 continue;
             try
             {
-                if (!Run(w))
+                if (!Run(words))
                     break;
             }
             catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
@@ -53,31 +53,31 @@ public static class Program
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-    static bool Run(string[] w)
+    static bool Run(string[] words)
     {
-        switch (w[0])
+        switch (words[0])
         {
             case "quit":
                 return false;
             case "wait":
-                Frames(Number(w[1]));
+                Frames(Number(words[1]));
                 break;
             case "press":
-                KeyCode key = Enum.Parse<KeyCode>(w[1], true);
+                KeyCode key = Enum.Parse<KeyCode>(words[1], true);
                 Input.SetKey(key, true);
                 Frame();
                 Input.SetKey(key, false);
                 Frame();
                 break;
             case "hold":
-                KeyCode held = Enum.Parse<KeyCode>(w[1], true);
+                KeyCode held = Enum.Parse<KeyCode>(words[1], true);
                 Input.SetKey(held, true);
-                Frames(Number(w[2]));
+                Frames(Number(words[2]));
                 Input.SetKey(held, false);
                 Frame();
                 break;
             case "click":
-                Vector3 at = new Vector3(Number(w[1]), Number(w[2]), 0f);
+                Vector3 at = new Vector3(Number(words[1]), Number(words[2]), 0f);
                 Input.SetMousePosition(at);
                 Frame();
                 Input.SetMouse(at, 0, true);
@@ -86,31 +86,31 @@ public static class Program
                 Frame();
                 break;
             case "button":
-                int player = int.Parse(w[1]);
-                string action = string.Join(" ", w, 2, w.Length - 2);
+                int player = int.Parse(words[1]);
+                string action = string.Join(" ", words, 2, words.Length - 2);
                 ReInput.SetButton(player, action, true);
                 Frame();
                 ReInput.SetButton(player, action, false);
                 Frame();
                 break;
             case "axis":
-                int axisPlayer = int.Parse(w[1]);
+                int axisPlayer = int.Parse(words[1]);
                 // Action names may hold spaces: the words between the player and the two numbers.
-                string axis = string.Join(" ", w, 2, w.Length - 4);
-                ReInput.SetAxis(axisPlayer, axis, Number(w[w.Length - 2]));
-                Frames(Number(w[w.Length - 1]));
+                string axis = string.Join(" ", words, 2, words.Length - 4);
+                ReInput.SetAxis(axisPlayer, axis, Number(words[words.Length - 2]));
+                Frames(Number(words[words.Length - 1]));
                 ReInput.SetAxis(axisPlayer, axis, 0f);
                 Frame();
                 break;
             case "joysticks":
-                ReInput.SetJoystickCount(int.Parse(w[1]));
+                ReInput.SetJoystickCount(int.Parse(words[1]));
                 Frame();
                 break;
             case "look":
                 Look();
                 break;
             default:
-                Console.WriteLine("? unknown command: " + w[0]);
+                Console.WriteLine("? unknown command: " + words[0]);
                 break;
         }
         return !Application.quitRequested;

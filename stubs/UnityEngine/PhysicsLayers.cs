@@ -18,9 +18,9 @@ namespace UnityEngine
 				if (File.Exists(path))
 					foreach (string line in File.ReadAllLines(path))
 					{
-						string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-						if (w.Length < 2 || w[0].StartsWith("#")) continue;
-						int la = LayerMask.NameToLayer(w[0]), lb = LayerMask.NameToLayer(w[1]);
+						string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+						if (words.Length < 2 || words[0].StartsWith("#")) continue;
+						int la = LayerMask.NameToLayer(words[0]), lb = LayerMask.NameToLayer(words[1]);
 						if (la >= 0 && lb >= 0) _ignoredLayers[la, lb] = _ignoredLayers[lb, la] = true;
 					}
 			}
