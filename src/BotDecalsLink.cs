@@ -82,7 +82,7 @@ public class BotDecalsLink
         }
         // Ten entries are withheld, one released per secret found: with 14 red decals and 3
         // secrets, 14 - (10 - 3) = 7. The result can be negative.
-        return count - (10 - secretsFound);
+        return count - (GE_SecretPickup.SECRETS_TOTAL - secretsFound);
     }
 }
 

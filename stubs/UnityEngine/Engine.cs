@@ -348,7 +348,7 @@ namespace UnityEngine
 		}
 		static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
 		{
-			var g = new GameObject(src.name, true);
+			var g = new GameObject(src.name);
 			g._activeSelf = src._activeSelf;
 			g.layer = src.layer; g.tag = src.tag; g.isStatic = src.isStatic; g.hideFlags = src.hideFlags;
 			map[src] = g;

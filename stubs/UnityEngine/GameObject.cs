@@ -13,8 +13,7 @@ namespace UnityEngine
 		internal bool _activeSelf = true;
 		Transform _transform;
 
-		public GameObject(string name) : this(name, true) { }
-		internal GameObject(string name, bool register)
+		public GameObject(string name)
 		{
 			this.name = name;
 			_transform = new Transform();

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Rect, Bounds, Ray and Plane: geometry value types.
+// Stand-in for UnityEngine's Rect, Bounds and Ray: geometry value types.
 using System;
 using System.Globalization;
 

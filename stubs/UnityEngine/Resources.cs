@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Resources: there are no asset bundles, so every load gives null.
+// Stand-in for UnityEngine's Resources: there are no asset bundles, so unloading unused assets does nothing.
 using System;
 
 namespace UnityEngine
